@@ -5,8 +5,6 @@ using Selnotor.Harvest.Management;
 using Selnotor.Harvest.General;
 
 using UnityEngine.SocialPlatforms;
-using Selnotor.Harvest.Save;
-using Selnotor.Harvest.Battle;
 
 /// <summary>
 /// Bridges Steam lobby callbacks to the battle screen's chat and player list.

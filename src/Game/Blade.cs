@@ -1,15 +1,11 @@
 using UnityEngine;
-using Selnotor.Harvest.Base;
 using Selnotor.Harvest.General;
 using Selnotor.Harvest.Management;
 using Selnotor.Harvest.GUI;
 using Selnotor.Harvest.GUI.MainMenu;
-using Selnotor.Harvest.Engine;
 using Selnotor.Harvest.Extensions;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
-using HutongGames.PlayMaker;
 
 namespace Selnotor.Harvest.Game
 {

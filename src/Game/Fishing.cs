@@ -1,16 +1,12 @@
 using UnityEngine;
 using System;
-using Selnotor.Harvest.Base;
 using Selnotor.Harvest.General;
 using Selnotor.Harvest.Management;
 using Selnotor.Harvest.GUI;
 using Selnotor.Harvest.GUI.MainMenu;
-using Selnotor.Harvest.Engine;
 using Selnotor.Harvest.Extensions;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
-using HutongGames.PlayMaker;
 using System.Linq;
 
 namespace Selnotor.Harvest.Game

@@ -345,7 +345,7 @@ namespace Selnotor.Harvest.Game
 				// Water shows its watering and fishing actions only on the main map; the fishing
 				// icon is grey until the fishing tutorial flag is set, but Action2 is fishing
 				// either way.
-				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.main)
+				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
 				{
 					GameManager.GuiReference.BattleUI.ObjektNameLabel.text = GoogleDocRetriever.GetLocalizedText("710");
 					GameManager.GuiReference.BattleUI.SetAction1Image(GameManager.PrefabManager.WaterAction);
@@ -375,7 +375,7 @@ namespace Selnotor.Harvest.Game
 				GameManager.GuiReference.BattleUI.ObjektNameLabel.text = GoogleDocRetriever.GetLocalizedText("730");
 				break;
 			case "trees":
-				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.main)
+				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
 				{
 					// A tree counts as felled after three successful hits; after that it shows
 					// neither name nor action.
@@ -402,7 +402,7 @@ namespace Selnotor.Harvest.Game
 			case "lumber":
 				// Like trees, the lumber spot offers its action only on the main map and below
 				// three hits.
-				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.main && Hits < 3)
+				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main && Hits < 3)
 				{
 					GameManager.GuiReference.BattleUI.ObjektNameLabel.text = GoogleDocRetriever.GetLocalizedText("740");
 					GameManager.GuiReference.BattleUI.SetAction1Image(GameManager.PrefabManager.LumberjackAction);
@@ -438,7 +438,7 @@ namespace Selnotor.Harvest.Game
 				GameManager.GuiReference.BattleUI.ObjektNameLabel.text = GoogleDocRetriever.GetLocalizedText("360");
 				break;
 			case "forestEntrance":
-				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.main)
+				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
 				{
 					GameManager.GuiReference.BattleUI.ObjektNameLabel.text = GoogleDocRetriever.GetLocalizedText("810");
 				}
@@ -457,7 +457,7 @@ namespace Selnotor.Harvest.Game
 				GameManager.GuiReference.BattleUI.ObjektNameLabel.text = GoogleDocRetriever.GetLocalizedText("790");
 				// Eating berries is offered as Action2 only away from the main map; on the main
 				// map ZeitNahrung.IsClose handles the buttons.
-				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap != global::BattleManager.MapTypes.main)
+				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap != BattleManager.MapTypes.main)
 				{
 					GameManager.GuiReference.BattleUI.Action2 = InteractableTypes.zeitNahrung;
 					GameManager.GuiReference.BattleUI.Action2Image.gameObject.SetActive(true);
@@ -579,7 +579,7 @@ namespace Selnotor.Harvest.Game
 				GameManager.GuiReference.BattleUI.ObjektNameLabel.gameObject.SetActive(true);
 				return;
 			case InteractableTypes.bienenBaum:
-				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.main)
+				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
 				{
 					if (ZeitNahrung != null)
 					{
@@ -607,7 +607,7 @@ namespace Selnotor.Harvest.Game
 			case InteractableTypes.forestEntrance:
 				// Inside the forest maps the exit uses Action2; everywhere else the entrance uses
 				// Action1.
-				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.forestEscort || GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.forest)
+				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.forestEscort || GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.forest)
 				{
 					GameManager.GuiReference.BattleUI.SetAction2Image(GameManager.PrefabManager.BenutzenAction);
 					GameManager.GuiReference.BattleUI.Action2 = InteractableTypes.forestEntrance;
@@ -727,7 +727,7 @@ namespace Selnotor.Harvest.Game
 				GameManager.MusicMono.PlayThemeAfterFading(GameManager.MusicMono.MainTheme, true);
 				break;
 			case InteractableTypes.tree:
-				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.main)
+				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
 				{
 					// A running chop animation blocks movement for 1.1 s; further presses during
 					// that time do nothing.
@@ -784,7 +784,7 @@ namespace Selnotor.Harvest.Game
 			// On the main map the hive works only after the bees are rescued; rescuing happens by
 			// using a hive on another map, which sets the flag and saves at once.
 			case InteractableTypes.bienenBaum:
-				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.main)
+				if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
 				{
 					if (GameManager.FlowManager.CurrentSaveGame.BeesRescued)
 					{
@@ -960,12 +960,12 @@ namespace Selnotor.Harvest.Game
 				else if (Identifier.Equals("door"))
 				{
 					GameManager.GuiReference.FadeIn.SetActive(true);
-					if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == global::BattleManager.MapTypes.main)
+					if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
 					{
 						// Entering the house always places the player at tile (4, 2); leaving
 						// returns them to the recorded spawn tile on the main map.
 						GameManager.BattleManager.PlayerCharacter.SetPosition(4, 2);
-						GameManager.FlowManager.CurrentSaveGame.CurrentMap = global::BattleManager.MapTypes.house;
+						GameManager.FlowManager.CurrentSaveGame.CurrentMap = BattleManager.MapTypes.house;
 						GameManager.BattleManager.PlayerCharacter.Light.SetActive(false);
 						GameManager.BattleManager.PlayerCharacter.CenterCameraOnObject();
 						GameManager.FileManager.UpdateSavegameFileMap();
@@ -973,7 +973,7 @@ namespace Selnotor.Harvest.Game
 					else
 					{
 						GameManager.BattleManager.PlayerCharacter.SetPosition(GameManager.BattleManager.SpawnX, GameManager.BattleManager.SpawnY);
-						GameManager.FlowManager.CurrentSaveGame.CurrentMap = global::BattleManager.MapTypes.main;
+						GameManager.FlowManager.CurrentSaveGame.CurrentMap = BattleManager.MapTypes.main;
 						GameManager.BattleManager.CheckLights();
 						GameManager.BattleManager.PlayerCharacter.CenterCameraOnObject();
 						// On the way out, the child tutorial runs first; the love-interest

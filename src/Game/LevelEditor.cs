@@ -252,21 +252,21 @@ namespace Selnotor.Harvest.Game
                     {
                         GameManager.BattleManager.Spielfeld[x, y].Interactable.Delete();
                     }
-                    new Interactable(handObject, x, y, 1, 1, 1f, 1, direction, true, textureID, true);
+                    new Interactable(handObject, x, y, 1, 1, 1, 1, direction, true, textureID, true);
                     break;
                 case "lumber":
                     if (GameManager.BattleManager.Spielfeld[x, y].Interactable != null && GameManager.BattleManager.Spielfeld[x, y].Interactable.InteractableType != Interactable.InteractableTypes.field)
                     {
                         GameManager.BattleManager.Spielfeld[x, y].Interactable.Delete();
                     }
-                    new Interactable(handObject, x, y, 1, 1, 1f, 1, direction, true, textureID, true);
+                    new Interactable(handObject, x, y, 1, 1, 1, 1, direction, true, textureID, true);
                     break;
                 case "forestEntrance":
                     if (GameManager.BattleManager.Spielfeld[x, y].Interactable != null && GameManager.BattleManager.Spielfeld[x, y].Interactable.InteractableType != Interactable.InteractableTypes.field)
                     {
                         GameManager.BattleManager.Spielfeld[x, y].Interactable.Delete();
                     }
-                    new Interactable(handObject, x, y, 1, 1, 1f, 1, direction, true, textureID, true);
+                    new Interactable(handObject, x, y, 1, 1, 1, 1, direction, true, textureID, true);
                     break;
                 case "goldchest":
                     if (GameManager.BattleManager.Spielfeld[x, y].Interactable != null && GameManager.BattleManager.Spielfeld[x, y].Interactable.InteractableType != Interactable.InteractableTypes.field)

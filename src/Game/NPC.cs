@@ -1,4 +1,3 @@
-using Selnotor.Harvest.Economy;
 using Selnotor.Harvest.Extensions;
 using Selnotor.Harvest.General;
 using Selnotor.Harvest.Management;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Selnotor.Harvest.Management.Inspect;
 
 namespace Selnotor.Harvest.Game
 {
@@ -505,16 +503,14 @@ namespace Selnotor.Harvest.Game
 							return;
 						}
 						break;
-					// Kohl is checked against the beet flags and the beet stock here, not against
-					// its own flags.
 					case Item.ItemTypes.Kohl:
-						if (!GameManager.FlowManager.CurrentSaveGame.SellBeet)
+						if (!GameManager.FlowManager.CurrentSaveGame.SellCabagge)
 						{
 							GameManager.BattleManager.VillagerControl.JobDone(NPC.Jobs.Shop, this, false);
 						}
-						else if (GameManager.FlowManager.CurrentSaveGame.BeetLager > 0)
+						else if (GameManager.FlowManager.CurrentSaveGame.CabaggeLager > 0)
 						{
-							GameManager.FlowManager.CurrentSaveGame.BeetLager--;
+							GameManager.FlowManager.CurrentSaveGame.CabaggeLager--;
 							GameManager.BattleManager.VillagerControl.JobDone(Jobs.Shop, this, true);
 							return;
 						}
@@ -750,7 +746,7 @@ namespace Selnotor.Harvest.Game
 			}
 			if (IsInteractable)
 			{
-                if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == GameFlowManager.Maps.Battle)
+                if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
                 {
                     GameManager.GuiReference.BattleUI.SetAction1Image(GameManager.PrefabManager.RedenAction);
                     GameManager.GuiReference.BattleUI.Action1Image.gameObject.SetActive(true);
@@ -844,7 +840,7 @@ namespace Selnotor.Harvest.Game
 				}
 				else
 				{
-					GameManager.GuiReference.Dialog.Show(GoogleDocRetriever.GetDialogue("LoveInterestIntroduction", GameManager.FlowManager.CurrentSaveGame.Male) + " " + GameManager.FlowManager.CurrentSaveGame.LoveInterestMaleName + ".", Color.black, "lover", false, GameManager.FlowManager.CurrentSaveGame.LoveInterestMaleName, true, 0, null);
+					GameManager.GuiReference.Dialog.Show(GoogleDocRetriever.GetDialogue("LoveInterestIntroduction", GameManager.FlowManager.CurrentSaveGame.Male) + " " + (Male ? GameManager.FlowManager.CurrentSaveGame.LoveInterestMaleName : GameManager.FlowManager.CurrentSaveGame.LoveInterestFemaleName) + ".", Color.black, "lover", false, (Male ? GameManager.FlowManager.CurrentSaveGame.LoveInterestMaleName : GameManager.FlowManager.CurrentSaveGame.LoveInterestFemaleName), Male, 0, null);
 				}
 				break;
 			case NPCTypes.Villager:

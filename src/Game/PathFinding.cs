@@ -33,7 +33,7 @@ namespace Selnotor.Harvest.Game
         /// lists every tile after the start, ending with the target. It does not include the start
         /// tile itself. On false, GloriousPath is an empty list.
         /// </summary>
-        public bool findPathNPCs(int targetPosX, int targetPosY, int startPosX, int startPosY, out List<Vector2> GloriousPath, NPC currentUnit)
+        public bool findPathNPCs(int targetPosX, int targetPosY, int startPosX, int startPosY, out List<Vector2> GloriousPath, NPC currentUnit = null)
         {
 
             GloriousPath = new List<Vector2>();
@@ -429,7 +429,7 @@ namespace Selnotor.Harvest.Game
         /// must have IsRoad set. The start tile itself is never tested for IsRoad. It returns false
         /// when the target is off-road or reachable only over non-road tiles.
         /// </summary>
-        public bool findPathNPCsOnlyRoads(int targetPosX, int targetPosY, int startPosX, int startPosY, out List<Vector2> GloriousPath, NPC currentUnit)
+        public bool findPathNPCsOnlyRoads(int targetPosX, int targetPosY, int startPosX, int startPosY, out List<Vector2> GloriousPath, NPC currentUnit = null)
         {
 
             GloriousPath = new List<Vector2>();

@@ -1,23 +1,13 @@
 namespace Selnotor.Harvest.Game
 {
-    using Selnotor.Harvest.Dungeon;
-    using Selnotor.Harvest.Editor;
     using Selnotor.Harvest.Extensions;
-    using Selnotor.Harvest.Factories;
     using Selnotor.Harvest.General;
-    using Selnotor.Harvest.General.BBEngine;
-    using Selnotor.Harvest.Handlers;
     using Selnotor.Harvest.Management;
-    using Selnotor.Harvest.Managers;
-    using Selnotor.Harvest.Managers.General;
-    using Selnotor.Harvest.Managers.Mono;
-    using Selnotor.Harvest.UI;
     using Steamworks;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using UnityEngine;
-    using UnityTimer;
 
     /// <summary>
     /// The player's avatar. Energy, hunger, life, gold and the grid position are stored in the
@@ -785,9 +775,9 @@ namespace Selnotor.Harvest.Game
                         break;
 
                     case Interactable.InteractableTypes.forestEntrance:
-                        // The forest entrance only leads into the forest from the house map.
+                        // The forest entrance only leads into the forest from the main map.
                         // Leaving uses Action2.
-                        if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.house)
+                        if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
                         {
                             GameManager.BattleManager.EnterForest(false);
                         }
@@ -815,11 +805,11 @@ namespace Selnotor.Harvest.Game
                         break;
                         
                     case Interactable.InteractableTypes.wasser:
-                        // Wasser interactions through Action only work on the house map.
-                        if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.house)
+                        // Wasser interactions through Action only work on the main map.
+                        if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
                         {
                             // A refill needs one of these exact identifier strings. Other wasser
-                            // targets on the house map fall through without effect.
+                            // targets on the main map fall through without effect.
                             if (CurrentTarget.Identifier.Equals("water") || CurrentTarget.Identifier.Equals("brunnen"))
                             {
                                 Animator.Play("Aktivieren");

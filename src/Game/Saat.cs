@@ -90,7 +90,7 @@ namespace Selnotor.Harvest.Game
             // Runs before any watering, so the crop starts sunk to its full depth (percent 1).
             UpdateState();
             // Any weather but sun waters the new crop at once, so the water prompt is hidden.
-            if (GameManager.FlowManager.CurrentSaveGame.CurrentWeather != FlowManager.Weather.Sonne)
+            if (GameManager.FlowManager.CurrentSaveGame.CurrentWeather != WeatherSystem.WeatherTypes.Sunny)
             {
                 Watered(GameManager.FlowManager.WateredSecondsByRain);
                 GameManager.GuiReference.BattleUI.Action1Image.gameObject.SetActive(false);

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Selnotor.Harvest.Extensions;
 using Selnotor.Harvest.General;
-using Selnotor.Harvest.Management.GameManager;
+using Selnotor.Harvest.Management;
 using UnityEngine;
 
 namespace Selnotor.Harvest.Game
@@ -236,19 +236,18 @@ namespace Selnotor.Harvest.Game
         /// </summary>
         public void GainItemStartUp(Item item, int amount)
         {
-            // A matching stack returns from the whole method after adding one, so with amount 3
-            // and an existing stack only 1 is added; when a new slot is filled, later iterations
-            // stack onto it.
+            // Each iteration adds one unit: to a matching stack if there is one, otherwise to a
+            // new slot, which later iterations stack onto.
             for (int i = 0; i < amount; i++)
             {
                 // Slots are scanned 2, 1, 0, so the lowest-index empty slot wins.
                 int foundEmptySlot = -99;
                 if (Inventory[2] == null) { foundEmptySlot = 2; }
-                else { if (Inventory[2].Type == item.Type) { Inventory[2].AddAmount(1, false); return; } }
+                else { if (Inventory[2].Type == item.Type) { Inventory[2].AddAmount(1, false); continue; } }
                 if (Inventory[1] == null) { foundEmptySlot = 1; }
-                else { if (Inventory[1].Type == item.Type) { Inventory[1].AddAmount(1, false); return; } }
+                else { if (Inventory[1].Type == item.Type) { Inventory[1].AddAmount(1, false); continue; } }
                 if (Inventory[0] == null) { foundEmptySlot = 0; }
-                else { if (Inventory[0].Type == item.Type) { Inventory[0].AddAmount(1, false); return; } }
+                else { if (Inventory[0].Type == item.Type) { Inventory[0].AddAmount(1, false); continue; } }
                 // The same Item instance is placed in the slot, so the caller's object becomes the
                 // stack.
                 if (foundEmptySlot != -99) { Inventory[foundEmptySlot] = item; }
@@ -275,25 +274,25 @@ namespace Selnotor.Harvest.Game
         {
             int foundEmptySlot = -99;
             if (Inventory[2] == null) { foundEmptySlot = 2; }
-            else { if (Inventory[2].Type == item.Type) { Inventory[2].AddAmount(1, show); if (BattleManager.PlayerCharacter != null) { BattleManager.PlayerCharacter.UpdateInventory(); } return; } }
+            else { if (Inventory[2].Type == item.Type) { Inventory[2].AddAmount(1, show); if (GameManager.BattleManager.PlayerCharacter != null) { GameManager.BattleManager.PlayerCharacter.UpdateInventory(); } return; } }
             if (Inventory[1] == null) { foundEmptySlot = 1; }
-            else { if (Inventory[1].Type == item.Type) { Inventory[1].AddAmount(1, show); if (BattleManager.PlayerCharacter != null) { BattleManager.PlayerCharacter.UpdateInventory(); } return; } }
+            else { if (Inventory[1].Type == item.Type) { Inventory[1].AddAmount(1, show); if (GameManager.BattleManager.PlayerCharacter != null) { GameManager.BattleManager.PlayerCharacter.UpdateInventory(); } return; } }
             if (Inventory[0] == null) { foundEmptySlot = 0; }
-            else { if (Inventory[0].Type == item.Type) { Inventory[0].AddAmount(1, show); if (BattleManager.PlayerCharacter != null) { BattleManager.PlayerCharacter.UpdateInventory(); } return; } }
+            else { if (Inventory[0].Type == item.Type) { Inventory[0].AddAmount(1, show); if (GameManager.BattleManager.PlayerCharacter != null) { GameManager.BattleManager.PlayerCharacter.UpdateInventory(); } return; } }
 
             // Without a player character nothing is placed in an empty slot, unlike the stacking
             // paths above.
-            if (BattleManager.PlayerCharacter != null)
+            if (GameManager.BattleManager.PlayerCharacter != null)
             {
                 // Inventory full: the item is dropped and only a localized message is shown for 5
                 // seconds.
-                if (foundEmptySlot == -99) { GuiReference.BumbleCat.Show("sad", GoogleDocRetriever.GetLocalizedText("960"), 5f); }
+                if (foundEmptySlot == -99) { GameManager.GuiReference.BumbleCat.Show("sad", GoogleDocRetriever.GetLocalizedText("960"), 5f); }
                 else
                 {
                     // Writes through FlowManager.CurrentSaveGame, not this instance, so it only
                     // affects this save when this is the current one.
-                    FlowManager.CurrentSaveGame.Inventory[foundEmptySlot] = item;
-                    BattleManager.PlayerCharacter.UpdateInventory();
+                    GameManager.FlowManager.CurrentSaveGame.Inventory[foundEmptySlot] = item;
+                    GameManager.BattleManager.PlayerCharacter.UpdateInventory();
                 }
             }
         }
@@ -301,14 +300,14 @@ namespace Selnotor.Harvest.Game
         public void GainItem(string item)
         {
             // Queued on the player's SCT list rather than shown at once.
-            BattleManager.PlayerCharacter.SCTList.Add(item);
+            GameManager.BattleManager.PlayerCharacter.SCTList.Add(item);
         }
 
         public void GainItemShowDirect(string item)
         {
             // Spawned under the player's ObjectParent so the popup text follows the character.
-            GameObject popupClone = Object.Instantiate(PrefabManager.Popup,
-                            BattleManager.PlayerCharacter.ObjectParent.transform, false) as GameObject;
+            GameObject popupClone = Object.Instantiate(GameManager.PrefabManager.Popup,
+                            GameManager.BattleManager.PlayerCharacter.ObjectParent.transform, false) as GameObject;
             popupClone.GetComponent<TextMesh>().text = item;
         }
 
@@ -319,80 +318,80 @@ namespace Selnotor.Harvest.Game
         public void UpdateBridges()
         {
             bool achiev = true;
-            GuiReference.BridgeTopDamaged.SetActive(!RepairedBridgeTop);
-            GuiReference.BridgeTopComplete.SetActive(RepairedBridgeTop);
-            GuiReference.BridgeBottomDamaged.SetActive(!RepairedBridgeBottom);
-            GuiReference.BridgeBottomComplete.SetActive(RepairedBridgeBottom);
+            GameManager.GuiReference.BridgeTopDamaged.SetActive(!RepairedBridgeTop);
+            GameManager.GuiReference.BridgeTopComplete.SetActive(RepairedBridgeTop);
+            GameManager.GuiReference.BridgeBottomDamaged.SetActive(!RepairedBridgeBottom);
+            GameManager.GuiReference.BridgeBottomComplete.SetActive(RepairedBridgeBottom);
             if (!RepairedBridgeTop)
             {
                 achiev = false;
                 // Interactables are created only when missing, so repeated calls do not replace
                 // existing ones.
-                if (BattleManager.Spielfeld[13, 41].Interactable == null)
+                if (GameManager.BattleManager.Spielfeld[13, 41].Interactable == null)
                 {
-                    BattleManager.Spielfeld[13, 41].Interactable = new Interactable("bridgeTop", 13, 41, 1, 1, 0, 0, Direction.Down, false, 0, false);
+                    GameManager.BattleManager.Spielfeld[13, 41].Interactable = new Interactable("bridgeTop", 13, 41, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }
-                if (BattleManager.Spielfeld[14, 41].Interactable == null)
+                if (GameManager.BattleManager.Spielfeld[14, 41].Interactable == null)
                 {
-                    BattleManager.Spielfeld[14, 41].Interactable = new Interactable("bridgeTop", 14, 41, 1, 1, 0, 0, Direction.Down, false, 0, false);
+                    GameManager.BattleManager.Spielfeld[14, 41].Interactable = new Interactable("bridgeTop", 14, 41, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }
             }
             else
             {
                 // Repaired: the interactable goes away and each tile's movement block counter
                 // drops by one, for both player and enemies.
-                BattleManager.Spielfeld[13, 41].Interactable = null;
-                BattleManager.Spielfeld[14, 41].Interactable = null;
+                GameManager.BattleManager.Spielfeld[13, 41].Interactable = null;
+                GameManager.BattleManager.Spielfeld[14, 41].Interactable = null;
                 // These are counters, not flags; every call while repaired decrements again, so
                 // the method should run once per repaired state.
-                BattleManager.Spielfeld[13, 41].MovementBlocked--;
-                BattleManager.Spielfeld[13, 41].MovementBlockedEnemies--;
-                BattleManager.Spielfeld[14, 41].MovementBlocked--;
-                BattleManager.Spielfeld[14, 41].MovementBlockedEnemies--;
+                GameManager.BattleManager.Spielfeld[13, 41].MovementBlocked--;
+                GameManager.BattleManager.Spielfeld[13, 41].MovementBlockedEnemies--;
+                GameManager.BattleManager.Spielfeld[14, 41].MovementBlocked--;
+                GameManager.BattleManager.Spielfeld[14, 41].MovementBlockedEnemies--;
                 // Both Floor and the Collider child are null-checked before destroying, so a
                 // second call does nothing here.
-                if (BattleManager.Spielfeld[14, 41].Floor != null && BattleManager.Spielfeld[14, 41].Floor.gameObject.GetChildByName("Collider") != null) { Object.Destroy(BattleManager.Spielfeld[14, 41].Floor.gameObject.GetChildByName("Collider").gameObject); }
-                if (BattleManager.Spielfeld[13, 41].Floor != null && BattleManager.Spielfeld[13, 41].Floor.gameObject.GetChildByName("Collider") != null) { Object.Destroy(BattleManager.Spielfeld[13, 41].Floor.gameObject.GetChildByName("Collider").gameObject); }
+                if (GameManager.BattleManager.Spielfeld[14, 41].Floor != null && GameManager.BattleManager.Spielfeld[14, 41].Floor.gameObject.GetChildByName("Collider") != null) { Object.Destroy(GameManager.BattleManager.Spielfeld[14, 41].Floor.gameObject.GetChildByName("Collider").gameObject); }
+                if (GameManager.BattleManager.Spielfeld[13, 41].Floor != null && GameManager.BattleManager.Spielfeld[13, 41].Floor.gameObject.GetChildByName("Collider") != null) { Object.Destroy(GameManager.BattleManager.Spielfeld[13, 41].Floor.gameObject.GetChildByName("Collider").gameObject); }
             }
             if (!RepairedBridgeBottom)
             {
                 achiev = false;
-                if (BattleManager.Spielfeld[14, 30].Interactable == null)
+                if (GameManager.BattleManager.Spielfeld[14, 30].Interactable == null)
                 {
-                    BattleManager.Spielfeld[14, 30].Interactable = new Interactable("bridgeBottom", 14, 30, 1, 1, 0, 0, Direction.Down, false, 0, false);
+                    GameManager.BattleManager.Spielfeld[14, 30].Interactable = new Interactable("bridgeBottom", 14, 30, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }
-                if (BattleManager.Spielfeld[15, 30].Interactable == null)
+                if (GameManager.BattleManager.Spielfeld[15, 30].Interactable == null)
                 {
-                    BattleManager.Spielfeld[15, 30].Interactable = new Interactable("bridgeBottom", 15, 30, 1, 1, 0, 0, Direction.Down, false, 0, false);
+                    GameManager.BattleManager.Spielfeld[15, 30].Interactable = new Interactable("bridgeBottom", 15, 30, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }
-                if (BattleManager.Spielfeld[16, 30].Interactable == null)
+                if (GameManager.BattleManager.Spielfeld[16, 30].Interactable == null)
                 {
-                    BattleManager.Spielfeld[16, 30].Interactable = new Interactable("bridgeBottom", 16, 30, 1, 1, 0, 0, Direction.Down, false, 0, false);
+                    GameManager.BattleManager.Spielfeld[16, 30].Interactable = new Interactable("bridgeBottom", 16, 30, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }
             }
             else
             {
-                BattleManager.Spielfeld[14, 30].Interactable = null;
-                BattleManager.Spielfeld[15, 30].Interactable = null;
-                BattleManager.Spielfeld[16, 30].Interactable = null;
-                BattleManager.Spielfeld[14, 30].MovementBlocked--;
-                BattleManager.Spielfeld[14, 30].MovementBlockedEnemies--;
-                BattleManager.Spielfeld[15, 30].MovementBlocked--;
-                BattleManager.Spielfeld[15, 30].MovementBlockedEnemies--;
-                BattleManager.Spielfeld[16, 30].MovementBlocked--;
-                BattleManager.Spielfeld[16, 30].MovementBlockedEnemies--;
+                GameManager.BattleManager.Spielfeld[14, 30].Interactable = null;
+                GameManager.BattleManager.Spielfeld[15, 30].Interactable = null;
+                GameManager.BattleManager.Spielfeld[16, 30].Interactable = null;
+                GameManager.BattleManager.Spielfeld[14, 30].MovementBlocked--;
+                GameManager.BattleManager.Spielfeld[14, 30].MovementBlockedEnemies--;
+                GameManager.BattleManager.Spielfeld[15, 30].MovementBlocked--;
+                GameManager.BattleManager.Spielfeld[15, 30].MovementBlockedEnemies--;
+                GameManager.BattleManager.Spielfeld[16, 30].MovementBlocked--;
+                GameManager.BattleManager.Spielfeld[16, 30].MovementBlockedEnemies--;
                 // Unlike the top bridge, no null checks and only tiles 14 and 16 have a collider
                 // removed.
-                Object.Destroy(BattleManager.Spielfeld[14, 30].Floor.gameObject.GetChildByName("Collider").gameObject);
-                Object.Destroy(BattleManager.Spielfeld[16, 30].Floor.gameObject.GetChildByName("Collider").gameObject);
+                Object.Destroy(GameManager.BattleManager.Spielfeld[14, 30].Floor.gameObject.GetChildByName("Collider").gameObject);
+                Object.Destroy(GameManager.BattleManager.Spielfeld[16, 30].Floor.gameObject.GetChildByName("Collider").gameObject);
             }
             // Set whenever both bridges are repaired, including on every later call.
-            if (achiev) { SteamController.SetAchievement("bothBridges"); }
+            if (achiev) { GameManager.SteamController.SetAchievement("bothBridges"); }
         }
 
         public void UpdateBeehive()
         {
-            GuiReference.Bienenstock.SetActive(BeesRescued);
+            GameManager.GuiReference.Bienenstock.SetActive(BeesRescued);
         }
     }
 }

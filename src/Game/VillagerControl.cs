@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Selnotor.Harvest.Management.GameManager;
+using Selnotor.Harvest.Management;
 
 namespace Selnotor.Harvest.Game
 {
@@ -76,7 +76,7 @@ namespace Selnotor.Harvest.Game
             List<NPC.Jobs> availableJobs = new List<NPC.Jobs>();
             // Shop is added three times to weight it against three Spazieren entries; only during
             // the day and while fewer than 2 shoppers exist.
-            if (BattleManager.DayNightCycle.isDay && shop < 2) { availableJobs.Add(NPC.Jobs.Shop); availableJobs.Add(NPC.Jobs.Shop); availableJobs.Add(NPC.Jobs.Shop); }
+            if (GameManager.BattleManager.DayNightCycle.isDay && shop < 2) { availableJobs.Add(NPC.Jobs.Shop); availableJobs.Add(NPC.Jobs.Shop); availableJobs.Add(NPC.Jobs.Shop); }
             if (steg < 1) { availableJobs.Add(NPC.Jobs.Steg); }
             availableJobs.Add(NPC.Jobs.Spazieren);
             availableJobs.Add(NPC.Jobs.Spazieren);
@@ -84,10 +84,10 @@ namespace Selnotor.Harvest.Game
             Vector3 SpawnPosition = SpawnPositions[Random.Range(0, SpawnPositions.Count)];
             // Only relation NPCs not already on the field are chosen; if all are present the list
             // is empty and Random.Range(0,0) returns 0, so indexing throws.
-            List<NPC> availableNPCs = BattleManager.NPCRelationList.Where(n => !BattleManager.NPCs.Contains(n)).ToList();
+            List<NPC> availableNPCs = GameManager.BattleManager.NPCRelationList.Where(n => !GameManager.BattleManager.NPCs.Contains(n)).ToList();
             NPC newNPC = availableNPCs[Random.Range(0, availableNPCs.Count)];
             newNPC.SetPosition(System.Convert.ToInt32(SpawnPosition.x), System.Convert.ToInt32(SpawnPosition.y));
-            BattleManager.NPCs.Add(newNPC);
+            GameManager.BattleManager.NPCs.Add(newNPC);
             // A random start delay of 0.5 to 1.5 so villagers spawned together do not all act at
             // once.
             newNPC.CurrentCooldown = Random.Range(0.5f, 1.5f);
@@ -112,14 +112,14 @@ namespace Selnotor.Harvest.Game
             if (Random.Range(0, 100) > 50)
             {
                 child = new NPC("child", System.Convert.ToInt32(SpawnPosition.x), System.Convert.ToInt32(SpawnPosition.y), Random.Range(1.0f, 1.3f), new List<Vector2>(), true,
-                    FlowManager.RandomNameUniqueNPC(true), true, -99, 0);
+                    GameManager.FlowManager.RandomNameUniqueNPC(true), true, -99, 0);
             }
             else
             {
                 child = new NPC("child", System.Convert.ToInt32(SpawnPosition.x), System.Convert.ToInt32(SpawnPosition.y), Random.Range(1.0f, 1.3f), new List<Vector2>(), true, 
-                    FlowManager.RandomNameUniqueNPC(false), false, -99, 0);
+                    GameManager.FlowManager.RandomNameUniqueNPC(false), false, -99, 0);
             }
-            BattleManager.NPCs.Add(child);
+            GameManager.BattleManager.NPCs.Add(child);
             child.CurrentCooldown = Random.Range(0.5f, 1.5f);
             child.Pig = animal;
             animal.Child = child;
@@ -162,23 +162,23 @@ namespace Selnotor.Harvest.Game
                         // and quests.
                         switch (npc.buyItem)
                         {
-                            case Item.ItemTypes.Apple: BattleManager.PlayerCharacter.GainGold(FlowManager.AppleValue); break;
-                            case Item.ItemTypes.Beet: BattleManager.PlayerCharacter.GainGold(FlowManager.BeetValue); break;
-                            case Item.ItemTypes.Egg: BattleManager.PlayerCharacter.GainGold(FlowManager.EggValue); break;
-                            case Item.ItemTypes.Fish: BattleManager.PlayerCharacter.GainGold(FlowManager.FishValue); break;
-                            case Item.ItemTypes.Holz: BattleManager.PlayerCharacter.GainGold(FlowManager.WoodValue); break;
-                            case Item.ItemTypes.Holzscheit: BattleManager.PlayerCharacter.GainGold(FlowManager.LogValue); break;
-                            case Item.ItemTypes.Karotten: BattleManager.PlayerCharacter.GainGold(FlowManager.CarrotValue); break;
-                            case Item.ItemTypes.Kohl: BattleManager.PlayerCharacter.GainGold(FlowManager.CabbageValue); break;
-                            case Item.ItemTypes.Kuerbis: BattleManager.PlayerCharacter.GainGold(FlowManager.PumpkinValue); break;
-                            case Item.ItemTypes.Milk: BattleManager.PlayerCharacter.GainGold(FlowManager.MilkValue); break;
-                            case Item.ItemTypes.Pralinen: BattleManager.PlayerCharacter.GainGold(FlowManager.PralinesValue); break;
-                            case Item.ItemTypes.Tomate: BattleManager.PlayerCharacter.GainGold(FlowManager.TomatoValue); break;
+                            case Item.ItemTypes.Apple: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.AppleValue); break;
+                            case Item.ItemTypes.Beet: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.BeetValue); break;
+                            case Item.ItemTypes.Egg: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.EggValue); break;
+                            case Item.ItemTypes.Fish: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.FishValue); break;
+                            case Item.ItemTypes.Holz: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.WoodValue); break;
+                            case Item.ItemTypes.Holzscheit: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.LogValue); break;
+                            case Item.ItemTypes.Karotten: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.CarrotValue); break;
+                            case Item.ItemTypes.Kohl: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.CabbageValue); break;
+                            case Item.ItemTypes.Kuerbis: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.PumpkinValue); break;
+                            case Item.ItemTypes.Milk: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.MilkValue); break;
+                            case Item.ItemTypes.Pralinen: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.PralinesValue); break;
+                            case Item.ItemTypes.Tomate: GameManager.BattleManager.PlayerCharacter.GainGold(GameManager.FlowManager.TomatoValue); break;
                         }
-                        SteamController.IncreaseStat("wares", 1);
-                        npc.PlaySound(MusicMono.ShopSold);
-                        GuiReference.Storage.GoldCoin.SetActive(true);
-                        BattleManager.QuestSystem.AufgabeErfuellt(QuestSystem.QuestTypes.Shop);
+                        GameManager.SteamController.IncreaseStat("wares", 1);
+                        npc.PlaySound(GameManager.MusicMono.ShopSold);
+                        GameManager.GuiReference.Storage.GoldCoin.SetActive(true);
+                        GameManager.BattleManager.QuestSystem.AufgabeErfuellt(QuestSystem.QuestTypes.Shop);
                     }
                     else 
                     {
@@ -199,7 +199,7 @@ namespace Selnotor.Harvest.Game
                     // Children were never counted in ActiveVillagers, so only adults decrement it.
                     if(npc.NPCType != NPC.NPCTypes.Child) { ActiveVillagers--; }
                     npc.SetJob(NPC.Jobs.inactive);
-                    BattleManager.NPCs.Remove(npc);
+                    GameManager.BattleManager.NPCs.Remove(npc);
                     break;
             }
         }
@@ -212,12 +212,12 @@ namespace Selnotor.Harvest.Game
                 // The int overload of Random.Range, so the delay is a whole number of seconds from
                 // 5 to 19.
                 block = Random.Range(5, 20);
-                // Only in normal weather, under 6 villagers, and with chance 4 of 10 (6..9).
-                if (FlowManager.CurrentSaveGame.CurrentWeather == WeatherSystem.WeatherTypes.Normal && ActiveVillagers < 6 && Random.Range(0, 10) > 5) { Spawn(); }
+                // Only in sunny weather, under 6 villagers, and with chance 4 of 10 (6..9).
+                if (GameManager.FlowManager.CurrentSaveGame.CurrentWeather == WeatherSystem.WeatherTypes.Sunny && ActiveVillagers < 6 && Random.Range(0, 10) > 5) { Spawn(); }
                 // At most one child per tick: the first pig that has finished production and has
                 // no child.
-                if (BattleManager.Animals.Any(a => a.AnimalType == Animal.AnimalTypes.Pig && a.ProductionSeconds <= 0 && a.Child == null))
-                { SpawnChild(BattleManager.Animals.First(a => a.AnimalType == Animal.AnimalTypes.Pig && a.ProductionSeconds <= 0 && a.Child == null)); }
+                if (GameManager.BattleManager.Animals.Any(a => a.AnimalType == Animal.AnimalTypes.Pig && a.ProductionSeconds <= 0 && a.Child == null))
+                { SpawnChild(GameManager.BattleManager.Animals.First(a => a.AnimalType == Animal.AnimalTypes.Pig && a.ProductionSeconds <= 0 && a.Child == null)); }
             }
         }
     }

@@ -62,7 +62,7 @@ namespace Selnotor.Harvest.Game
                 gameObject.transform.localRotation = Quaternion.Euler(0, rot, 0);
                 indicator.transform.localRotation = Quaternion.Euler(77, rot * -1, 0);
 
-                if (GameManager.FlowManager.CurrentSaveGame != null && typ == ZeitNahrungTypes.strauchBeeren && GameManager.FlowManager.CurrentSaveGame.CurrentMap != FlowManager.GameMap.Battlefield)
+                if (GameManager.FlowManager.CurrentSaveGame != null && typ == ZeitNahrungTypes.strauchBeeren && GameManager.FlowManager.CurrentSaveGame.CurrentMap != BattleManager.MapTypes.main)
                 {
                     // Außerhalb des Battlefields sollen die Büsche voll erscheinen
                     MaturedInSeconds = 0;
@@ -81,7 +81,7 @@ namespace Selnotor.Harvest.Game
             // On the battlefield the prompt uses Action1; on other maps it uses Action2.
             if (MaturedInSeconds <= 0f)
             {
-                if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == FlowManager.GameMap.Battlefield)
+                if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
                 {
                     if (ZeitNahrungsTyp == ZeitNahrungTypes.strauchBeeren)
                     {
@@ -108,7 +108,7 @@ namespace Selnotor.Harvest.Game
             }
             else
             {
-                if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == FlowManager.GameMap.Battlefield)
+                if (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main)
                 {
                     GameManager.GuiReference.BattleUI.Action1Image.gameObject.SetActive(false);
                 }

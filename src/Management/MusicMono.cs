@@ -215,7 +215,7 @@ namespace Selnotor.Harvest.Management
 
         #region PLAY SOUNDS
 
-        public void PlaySound(AudioClip clip, bool parentOnCamera) {
+        public void PlaySound(AudioClip clip, bool parentOnCamera = false) {
             if (parentOnCamera){
                 // The own helper is used here because it returns the source, which can then be
                 // parented to the camera so the sound follows it.
@@ -249,7 +249,7 @@ namespace Selnotor.Harvest.Management
             return clip.length;
         }
 
-        public float PlayRandomSound(AudioClip[] clip, bool parentOnCamera) {
+        public float PlayRandomSound(AudioClip[] clip, bool parentOnCamera = false) {
             if (clip.Length == 0)
                 return 5;
 

@@ -1,0 +1,113 @@
+// Stand-in for the Steam client / Steamworks.NET binding: lobbies on this machine. The local user is
+// the only member, so chat sent to a lobby comes back to the sender as a LobbyChatMsg_t.
+using System;
+using System.Collections.Generic;
+
+namespace Steamworks
+{
+    public class SteamChatEntry
+    {
+        public CSteamID User;
+        public EChatEntryType Type;
+        public byte[] Data;
+
+        public string Text { get { return System.Text.Encoding.UTF8.GetString(Data); } }
+    }
+
+    public class SteamLobby
+    {
+        public CSteamID Id;
+        public ELobbyType Type;
+        public int MaxMembers;
+        public readonly List<CSteamID> Members = new List<CSteamID>();
+        /// <summary>Every message sent to the lobby; the chat id is the index.</summary>
+        public readonly List<SteamChatEntry> Chat = new List<SteamChatEntry>();
+    }
+
+    public static class SteamMatchmaking
+    {
+        /// <summary>Every lobby created since the last Reset, by id; a lobby stays after it is left.</summary>
+        public static readonly Dictionary<ulong, SteamLobby> Lobbies = new Dictionary<ulong, SteamLobby>();
+
+        const ulong FirstLobbyId = 2000001;
+
+        /// <summary>
+        /// Creates the lobby with the local user in it, and queues the LobbyCreated_t call result for
+        /// the returned handle and the LobbyEnter_t callback.
+        /// </summary>
+        public static SteamAPICall_t CreateLobby(ELobbyType eLobbyType, int cMaxMembers)
+        {
+            SteamLobby lobby = new SteamLobby
+            {
+                Id = new CSteamID(FirstLobbyId + (ulong)Lobbies.Count),
+                Type = eLobbyType,
+                MaxMembers = cMaxMembers
+            };
+            lobby.Members.Add(SteamFriends.LocalUser);
+            Lobbies[lobby.Id.m_SteamID] = lobby;
+            Console.WriteLine("Steam: lobby " + lobby.Id + " created (" + eLobbyType + ", up to " + cMaxMembers + " members)");
+
+            SteamAPICall_t call = SteamAPI.NewCall();
+            SteamAPI.QueueCallResult(new LobbyCreated_t { m_eResult = EResult.k_EResultOK, m_ulSteamIDLobby = lobby.Id.m_SteamID }, call);
+            SteamAPI.QueueCallback(new LobbyEnter_t { m_ulSteamIDLobby = lobby.Id.m_SteamID, m_EChatRoomEnterResponse = 1 });
+            return call;
+        }
+
+        public static void LeaveLobby(CSteamID steamIDLobby)
+        {
+            SteamLobby lobby;
+            if (Lobbies.TryGetValue(steamIDLobby.m_SteamID, out lobby) && lobby.Members.Remove(SteamFriends.LocalUser))
+                Console.WriteLine("Steam: left lobby " + steamIDLobby);
+        }
+
+        /// <summary>
+        /// Stores the first cubMsgBody bytes as a chat entry and queues a LobbyChatMsg_t for it to the
+        /// members. False when the local user is not in that lobby.
+        /// </summary>
+        public static bool SendLobbyChatMsg(CSteamID steamIDLobby, byte[] pvMsgBody, int cubMsgBody)
+        {
+            SteamLobby lobby;
+            if (!Lobbies.TryGetValue(steamIDLobby.m_SteamID, out lobby) || !lobby.Members.Contains(SteamFriends.LocalUser))
+                return false;
+
+            byte[] data = new byte[cubMsgBody];
+            Array.Copy(pvMsgBody, data, cubMsgBody);
+            SteamChatEntry entry = new SteamChatEntry { User = SteamFriends.LocalUser, Type = EChatEntryType.k_EChatEntryTypeChatMsg, Data = data };
+            lobby.Chat.Add(entry);
+            Console.WriteLine("Steam: chat in lobby " + steamIDLobby + ": " + entry.Text);
+
+            foreach (CSteamID member in lobby.Members)
+            {
+                SteamAPI.QueueCallback(new LobbyChatMsg_t
+                {
+                    m_ulSteamIDLobby = steamIDLobby.m_SteamID,
+                    m_ulSteamIDUser = entry.User.m_SteamID,
+                    m_eChatEntryType = entry.Type,
+                    m_iChatID = (uint)(lobby.Chat.Count - 1)
+                });
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Copies the entry's bytes (at most cubData) into pvData and returns how many were copied;
+        /// 0 with Nil and Invalid for an unknown lobby or chat id.
+        /// </summary>
+        public static int GetLobbyChatEntry(CSteamID steamIDLobby, int iChatID, out CSteamID pSteamIDUser, byte[] pvData, int cubData, out EChatEntryType peChatEntryType)
+        {
+            SteamLobby lobby;
+            if (!Lobbies.TryGetValue(steamIDLobby.m_SteamID, out lobby) || iChatID < 0 || iChatID >= lobby.Chat.Count)
+            {
+                pSteamIDUser = CSteamID.Nil;
+                peChatEntryType = EChatEntryType.k_EChatEntryTypeInvalid;
+                return 0;
+            }
+            SteamChatEntry entry = lobby.Chat[iChatID];
+            pSteamIDUser = entry.User;
+            peChatEntryType = entry.Type;
+            int count = Math.Min(entry.Data.Length, cubData);
+            Array.Copy(entry.Data, pvData, count);
+            return count;
+        }
+    }
+}
