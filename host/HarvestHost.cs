@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Selnotor.Harvest.General;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -80,6 +81,7 @@ namespace Harvest.Host
 						this.Frames(1);
 						break;
 					case "axis":
+						p = Words(line).ToArray();
 						Input.SetAxis(p[1], Float(p[2]));
 						this.Frames(Int(p, 3, 1));
 						Input.SetAxis(p[1], 0f);
@@ -89,8 +91,9 @@ namespace Harvest.Host
 					case "drag": this.Drag(p); break;
 					case "over": EngineLoop.PointerWorld = new Vector3(Float(p[1]), 0f, Float(p[2])); break;
 					case "click": this.Click(Int(p, 1, 0), Int(p, 2, 0)); break;
+					case "tile": this.Tile(p[1]); break;
 					case "set": this.Set(p[1], string.Join(" ", p.Skip(2))); break;
-					case "call": this.Call(p[1], p.Skip(2).ToArray()); break;
+					case "call": this.Call(p[1], Words(line).Skip(2).ToArray()); break;
 					case "look": this.Look(); break;
 					case "quit": this.Ended = true; break;
 					default: Console.WriteLine("unknown command: " + p[0]); break;
@@ -100,6 +103,13 @@ namespace Harvest.Host
 			{
 				Console.WriteLine("error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
 			}
+		}
+
+		/// <summary>The line's words; "..." is one word with its spaces, "" an empty one.</summary>
+		static IEnumerable<string> Words(string line)
+		{
+			foreach (Match m in Regex.Matches(line, "\"([^\"]*)\"|(\\S+)"))
+				yield return m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
 		}
 
 		static int Int(string[] p, int i, int fallback)
@@ -156,6 +166,20 @@ namespace Harvest.Host
 				return false;
 			}
 			EventSystem.Click(button.gameObject);
+			this.Frames(1);
+			return true;
+		}
+
+		/// <summary>Clicks the editor list entry (SelectListTile) with that identifier if it is on screen.</summary>
+		public bool Tile(string identifier)
+		{
+			Selnotor.Heaven.General.SelectListTile tile = Components<Selnotor.Heaven.General.SelectListTile>().FirstOrDefault(t => t.Identifier == identifier && t.gameObject.activeInHierarchy);
+			if (tile == null)
+			{
+				Console.WriteLine("tile " + identifier + " is not on screen");
+				return false;
+			}
+			EventSystem.Click(tile.gameObject);
 			this.Frames(1);
 			return true;
 		}
@@ -257,6 +281,9 @@ namespace Harvest.Host
 			foreach (OpenWindow button in Components<OpenWindow>())
 				if (button.gameObject.activeInHierarchy)
 					lines.Add("button " + button.id + " " + button.AdditionalID + (button.GetComponent<UnityEngine.UI.Button>() != null && !button.GetComponent<UnityEngine.UI.Button>().interactable ? " (disabled)" : ""));
+			List<string> tiles = Components<Selnotor.Heaven.General.SelectListTile>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.Identifier).ToList();
+			if (tiles.Count > 0)
+				lines.Add("tiles " + string.Join(" ", tiles));
 			foreach (string label in EngineLoop.GuiLabels)
 				lines.Add("label " + label);
 			return lines;

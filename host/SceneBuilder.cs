@@ -87,12 +87,40 @@ namespace Harvest.Host
 			Buttons(gui.Storage.Main, 19, items);
 			Buttons(gui.Storage.Main, 18, 0);
 			Buttons(gui.WoodCutting.Main, 13, 0);
+			// The woodcutting set on its panel, away from the farm: the spawners throw their pieces up in the
+			// plane z = 0, where the blade follows the pointer through the woodcutting camera.
+			GameObject woodcutting = Part(gui.WoodCutting.Main, "WoodcuttingSet");
+			woodcutting.transform.position = new Vector3(0, -50, 0);
+			gui.WoodcuttingCamera.transform.position = new Vector3(0, -50, -10);
+			EngineLoop.AddSceneComponent<WoodSpawner>(Part(woodcutting, "WoodSpawner"));
+			EngineLoop.AddSceneComponent<AppleSpawner>(Part(woodcutting, "AppleSpawner"));
+			EngineLoop.AddSceneComponent<Blade>(Part(woodcutting, "Blade")).cam = gui.WoodcuttingCamera;
 			Buttons(gui.PlayerEditorUI.Main, 20, 0);
 			Buttons(gui.PlayerEditorUI.Main, 21, 0);
 			Buttons(gui.PlayerEditorUI.Main, 22, 0);
 			Buttons(gui.PlayerEditorUI.Main, 23, 0);
 			Buttons(gui.PlayerEditorUI.Main, 24, 0);
 			Buttons(gui.EditorUI.Main, 2, 0, 1);
+			// The editors' lists: one SelectListTile entry per object the farm editor has a price for.
+			Tiles(gui.PlayerEditorUI.Selection);
+			Tiles(gui.EditorUI.Main);
+		}
+
+		static void Tiles(GameObject parent)
+		{
+			foreach (string id in new FlowManager().EditorPrices.Keys)
+			{
+				GameObject go = new GameObject("Tile_" + id);
+				go.transform.SetParent(parent.transform, false);
+				go.AddComponent<Selnotor.Heaven.General.SelectListTile>().Identifier = id;
+			}
+		}
+
+		static GameObject Part(GameObject parent, string name)
+		{
+			GameObject part = new GameObject(name);
+			part.transform.SetParent(parent.transform, false);
+			return part;
 		}
 
 		/// <summary>A label whose text follows the language.</summary>
@@ -137,7 +165,7 @@ namespace Harvest.Host
 		{
 			if (gui == null)
 				return new GameObject[0];
-			return new[] { gui.MainMenu };
+			return new[] { gui.MainMenu, gui.CheatMode };
 		}
 	}
 }

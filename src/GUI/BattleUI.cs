@@ -54,6 +54,7 @@ namespace Selnotor.Harvest.GUI
         public string ChatText;
         public InputField InputField;
         public Text ChatLabel;
+        public Text PlayersLabel;
 
         /// <summary>
         /// Hide only switches the panel off, because Lumberjack hides the HUD through Main directly;
@@ -139,9 +140,21 @@ namespace Selnotor.Harvest.GUI
             this.ChatLabel.text = this.ChatText;
         }
 
+        /// <summary>
+        /// Lists the lobby's members, one name a line. True when this player owns the lobby and both
+        /// places are taken.
+        /// </summary>
         public bool UpdatePlayers()
         {
-            return true;
+            Steamworks.CSteamID lobby = GameManager.SteamMatchmaking.m_Lobby;
+            int members = Steamworks.SteamMatchmaking.GetNumLobbyMembers(lobby);
+            string players = string.Empty;
+            for (int i = 0; i < members; i++)
+            {
+                players += Steamworks.SteamFriends.GetFriendPersonaName(Steamworks.SteamMatchmaking.GetLobbyMemberByIndex(lobby, i)) + "\n";
+            }
+            this.PlayersLabel.text = players;
+            return Steamworks.SteamMatchmaking.GetLobbyOwner(lobby) == Steamworks.SteamUser.GetSteamID() && members == 2;
         }
     }
 }

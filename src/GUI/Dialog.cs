@@ -53,9 +53,13 @@ namespace Selnotor.Harvest.GUI
             }
         }
 
+        /// <summary>
+        /// The closing click must not reach the farm: its release would talk to the partner again.
+        /// </summary>
         public void Next()
         {
             this.Hide();
+            GameManager.PlayerInput.mouseHold = 0.2f;
         }
 
         /// <summary>
@@ -94,11 +98,12 @@ namespace Selnotor.Harvest.GUI
                 this.npc.CurrentCooldown = 0f;
             }
 
-            // The first talk with the love interest is the introduction; afterwards the carrier
-            // who was made to wait at the door goes home.
+            // The first talk with the love interest is the introduction, kept in the save at once;
+            // afterwards the carrier who was made to wait at the door goes home.
             if ("lover".Equals(this.speaker) && !GameManager.FlowManager.CurrentSaveGame.LoveInterestIntroduction)
             {
                 GameManager.FlowManager.CurrentSaveGame.LoveInterestIntroduction = true;
+                GameManager.FileManager.UpdateSavegameFile();
                 NPC lover = GameManager.BattleManager.Postboten[GameManager.FlowManager.CurrentSaveGame.LoveInterestIsMale ? 1 : 0];
                 if (lover.CurrentJob == NPC.Jobs.inactive)
                 {

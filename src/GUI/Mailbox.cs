@@ -51,11 +51,16 @@ namespace Selnotor.Harvest.GUI
         }
 
         /// <summary>
-        /// Once read, the newspaper is taken out of the box.
+        /// Once read, the newspaper is taken out of the box. As with the close buttons, a click
+        /// that closes it must not reach the farm, where its release would open the box again.
         /// </summary>
         public void Hide()
         {
             this.Main.SetActive(false);
+            if (Input.GetMouseButton(0))
+            {
+                GameManager.PlayerInput.mouseHold = 0.2f;
+            }
             GameManager.CurrentGameState = GameManager.GameState.Playing;
             this.SetEmpty(true);
         }

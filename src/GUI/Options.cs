@@ -67,6 +67,8 @@ namespace Selnotor.Harvest.GUI
             GameManager.FileManager.UpdateSavegameFile();
             GameManager.FileManager.UpdateSavegameFileMap();
             GameManager.BattleManager.QuitToMainMenu();
+            // Play hides the cursor for keyboard control; the menu needs it back.
+            Cursor.SetCursor(GameManager.GuiReference.CursorMain, new Vector2(0f, 0f), CursorMode.Auto);
             GameManager.FlowManager.CurrentMainWindow = GameManager.GuiReference.MainMenu;
             Time.timeScale = 1f;
         }
@@ -81,6 +83,11 @@ namespace Selnotor.Harvest.GUI
             // Buttons 27 and 28 have already changed the control type.
             this.MouseToggle.isOn = GameManager.FlowManager.CurrentControlType == FlowManager.ControlTypes.mouse;
             this.KeyboardToggle.isOn = GameManager.FlowManager.CurrentControlType == FlowManager.ControlTypes.keyboard;
+            // In play the cursor shows only for mouse control, as BattleManager.Setup sets it.
+            if (GameManager.CurrentGameScene == GameManager.GameScene.Singleplayer)
+            {
+                Cursor.SetCursor(this.MouseToggle.isOn ? GameManager.GuiReference.CursorMain : GameManager.GuiReference.CursorHidden, new Vector2(0f, 0f), CursorMode.Auto);
+            }
             GameManager.FileManager.UpdateConfigFile();
         }
 

@@ -348,9 +348,10 @@ namespace Selnotor.Harvest.Game
 			else
 			{
 				// after the first day, weather matches that one in the savegame
+				WeatherSystem.WeatherTypes nextWeather = GameManager.FlowManager.CurrentSaveGame.NextWeather;
 				this.WeatherSystem.SetNextWeather(GameManager.FlowManager.CurrentSaveGame.CurrentWeather);
 				this.WeatherSystem.StartNextWeather();
-				this.WeatherSystem.SetNextWeather(GameManager.FlowManager.CurrentSaveGame.NextWeather);
+				this.WeatherSystem.SetNextWeather(nextWeather);
 
 				// set up quests
 				if(GameManager.FlowManager.CurrentSaveGame.Quests.Count > 0)

@@ -189,10 +189,10 @@ namespace Selnotor.Harvest.Game
                     else if (progress <= 0)
                     {
                         GameManager.MusicMono.PlayRandomSound(GameManager.MusicMono.MinigameFailure, true);
-                        GameManager.GuiReference.BumbleCat.Show("sad", GoogleDocRetriever.GetLocalizedText("690"), 5f);
                         // There is no return, so the positions are still pushed to the GUI after
                         // ending.
                         EndFishing();
+                        GameManager.GuiReference.BumbleCat.Show("sad", GoogleDocRetriever.GetLocalizedText("690"), 5f);
                     }
 
                     SetCorrectFangenPositions();

@@ -325,13 +325,13 @@ namespace Selnotor.Harvest.Game
             if (!RepairedBridgeTop)
             {
                 achiev = false;
-                // Interactables are created only when missing, so repeated calls do not replace
-                // existing ones.
-                if (GameManager.BattleManager.Spielfeld[13, 41].Interactable == null)
+                // Interactables are created only when missing or where the water under the bridge
+                // holds the tile, so repeated calls do not replace existing ones.
+                if (GameManager.BattleManager.Spielfeld[13, 41].Interactable == null || GameManager.BattleManager.Spielfeld[13, 41].Interactable.Identifier.Equals("water"))
                 {
                     GameManager.BattleManager.Spielfeld[13, 41].Interactable = new Interactable("bridgeTop", 13, 41, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }
-                if (GameManager.BattleManager.Spielfeld[14, 41].Interactable == null)
+                if (GameManager.BattleManager.Spielfeld[14, 41].Interactable == null || GameManager.BattleManager.Spielfeld[14, 41].Interactable.Identifier.Equals("water"))
                 {
                     GameManager.BattleManager.Spielfeld[14, 41].Interactable = new Interactable("bridgeTop", 14, 41, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }
@@ -356,15 +356,15 @@ namespace Selnotor.Harvest.Game
             if (!RepairedBridgeBottom)
             {
                 achiev = false;
-                if (GameManager.BattleManager.Spielfeld[14, 30].Interactable == null)
+                if (GameManager.BattleManager.Spielfeld[14, 30].Interactable == null || GameManager.BattleManager.Spielfeld[14, 30].Interactable.Identifier.Equals("water"))
                 {
                     GameManager.BattleManager.Spielfeld[14, 30].Interactable = new Interactable("bridgeBottom", 14, 30, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }
-                if (GameManager.BattleManager.Spielfeld[15, 30].Interactable == null)
+                if (GameManager.BattleManager.Spielfeld[15, 30].Interactable == null || GameManager.BattleManager.Spielfeld[15, 30].Interactable.Identifier.Equals("water"))
                 {
                     GameManager.BattleManager.Spielfeld[15, 30].Interactable = new Interactable("bridgeBottom", 15, 30, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }
-                if (GameManager.BattleManager.Spielfeld[16, 30].Interactable == null)
+                if (GameManager.BattleManager.Spielfeld[16, 30].Interactable == null || GameManager.BattleManager.Spielfeld[16, 30].Interactable.Identifier.Equals("water"))
                 {
                     GameManager.BattleManager.Spielfeld[16, 30].Interactable = new Interactable("bridgeBottom", 16, 30, 1, 1, 0, 0, GameManager.Direction.Down, false, 0, false);
                 }

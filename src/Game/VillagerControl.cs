@@ -87,7 +87,6 @@ namespace Selnotor.Harvest.Game
             List<NPC> availableNPCs = GameManager.BattleManager.NPCRelationList.Where(n => !GameManager.BattleManager.NPCs.Contains(n)).ToList();
             NPC newNPC = availableNPCs[Random.Range(0, availableNPCs.Count)];
             newNPC.SetPosition(System.Convert.ToInt32(SpawnPosition.x), System.Convert.ToInt32(SpawnPosition.y));
-            GameManager.BattleManager.NPCs.Add(newNPC);
             // A random start delay of 0.5 to 1.5 so villagers spawned together do not all act at
             // once.
             newNPC.CurrentCooldown = Random.Range(0.5f, 1.5f);

@@ -24,8 +24,9 @@ using UnityEngine;
 //       wassertrog, laden, lager, generator, gluecksrad, spawn, strauchBeeren, zauntor). textureID -99
 //       picks a random variant; for interactables it is the model id.
 //   I,identifier,x,y,sizeX,sizeY,blocking,blockingEnemies,direction,newObject,modelID,save
-//       new Interactable(...) for those SetMapTile lacks: bienenbaum, brunnen, friedhofTor, leaderboards.
-//       bienenbaum and leaderboards need newObject 0 (they have no model). Only save 1 is kept in the farm.
+//       new Interactable(...) for those SetMapTile lacks: bienenbaum, brunnen, friedhofTor, leaderboards, and
+//       the door inside the house (the house building's own door is not saved). bienenbaum, leaderboards and
+//       door need newObject 0 (they have no model). Only save 1 is kept in the farm.
 //   A,identifier,x,y,speed,textureID,name,feedSec,waterSec,prodSec
 //       new Animal(...) (pig, cow, chicken, cat), added to BattleManager.Animals. name "-" is the default
 //       name of the kind; feedSec/waterSec -1 give the start values SetMapTile gives outside the editor,
@@ -61,7 +62,7 @@ namespace Selnotor.Harvest.Management
 
         // Interactables that SetMapTile places (P records) and those only the raw constructor builds (I).
         private static readonly string[] mapTileInteractables = { "bed", "lumber", "forestEntrance", "goldchest", "futtermaschine", "zeichentisch", "wassertrog", "laden", "lager", "generator", "gluecksrad", "spawn", "strauchBeeren", "zauntor" };
-        private static readonly string[] rawInteractables = { "bienenbaum", "brunnen", "friedhofTor", "leaderboards" };
+        private static readonly string[] rawInteractables = { "bienenbaum", "brunnen", "friedhofTor", "leaderboards", "door" };
 
         public FileManager()
         {

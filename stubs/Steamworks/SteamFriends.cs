@@ -20,6 +20,12 @@ namespace Steamworks
             return PersonaName;
         }
 
+        /// <summary>The local user's name; other users are unknown here.</summary>
+        public static string GetFriendPersonaName(CSteamID steamIDFriend)
+        {
+            return steamIDFriend == LocalUser ? PersonaName : string.Empty;
+        }
+
         public static void ActivateGameOverlayInviteDialog(CSteamID steamIDLobby)
         {
             Overlays.Add("invite " + steamIDLobby);

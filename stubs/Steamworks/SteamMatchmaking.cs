@@ -60,6 +60,24 @@ namespace Steamworks
                 Console.WriteLine("Steam: left lobby " + steamIDLobby);
         }
 
+        /// <summary>0 for an unknown lobby.</summary>
+        public static int GetNumLobbyMembers(CSteamID steamIDLobby)
+        {
+            SteamLobby lobby;
+            return Lobbies.TryGetValue(steamIDLobby.m_SteamID, out lobby) ? lobby.Members.Count : 0;
+        }
+
+        public static CSteamID GetLobbyMemberByIndex(CSteamID steamIDLobby, int iMember)
+        {
+            return Lobbies[steamIDLobby.m_SteamID].Members[iMember];
+        }
+
+        /// <summary>The member who has been in the lobby longest (its creator while there); Nil for an empty or unknown lobby.</summary>
+        public static CSteamID GetLobbyOwner(CSteamID steamIDLobby)
+        {
+            return GetNumLobbyMembers(steamIDLobby) > 0 ? Lobbies[steamIDLobby.m_SteamID].Members[0] : CSteamID.Nil;
+        }
+
         /// <summary>
         /// Stores the first cubMsgBody bytes as a chat entry and queues a LobbyChatMsg_t for it to the
         /// members. False when the local user is not in that lobby.

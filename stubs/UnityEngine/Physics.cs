@@ -1,6 +1,7 @@
 // Stand-in for Unity physics, kept plain: colliders are world-space boxes (AABB from transform position, rotation
 // and lossy scale), OverlapSphere tests against them, OnTriggerEnter fires when a pair starts to overlap, and
-// non-kinematic rigidbodies are moved by their velocity and gravity once per frame.
+// non-kinematic rigidbodies are moved by their velocity and gravity once per frame. A body's collider is tested over
+// the whole way it moved since the last frame (its box swept along it), so a fast body cannot skip through another.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -164,6 +165,7 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static Dictionary<Rigidbody, Vector3> lastPositions = new Dictionary<Rigidbody, Vector3>();
 
         /// <summary>Every enabled collider on an active scene object whose bounds meet the sphere (the caller's own included).</summary>
         public static Collider[] OverlapSphere(Vector3 position, float radius)
@@ -175,7 +177,23 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        internal static void Reset() => touching = new HashSet<(Collider, Collider)>();
+        internal static void Reset()
+        {
+            touching = new HashSet<(Collider, Collider)>();
+            lastPositions = new Dictionary<Rigidbody, Vector3>();
+        }
+
+        /// <summary>The collider's bounds stretched back to where its body stood at the end of the last frame.</summary>
+        static Bounds Swept(Collider c)
+        {
+            Bounds b = c.bounds;
+            Rigidbody rb = c.attachedRigidbody;
+            if (rb == null || !lastPositions.TryGetValue(rb, out Vector3 was)) return b;
+            Vector3 back = was - rb.position, lo = b.min + back, hi = b.max + back;
+            Vector3 min = new Vector3(Math.Min(b.min.x, lo.x), Math.Min(b.min.y, lo.y), Math.Min(b.min.z, lo.z));
+            Vector3 max = new Vector3(Math.Max(b.max.x, hi.x), Math.Max(b.max.y, hi.y), Math.Max(b.max.z, hi.z));
+            return new Bounds((min + max) * 0.5f, max - min);
+        }
 
         /// <summary>Moves the bodies, then sends OnTriggerEnter(other) to both objects of each pair that started to
         /// overlap this frame, where one side has a Rigidbody and one side is a trigger (Unity's rule).</summary>
@@ -191,17 +209,20 @@ namespace UnityEngine
             foreach (Collider a in live)
             {
                 if (a.attachedRigidbody == null) continue;
-                Bounds ba = a.bounds;
+                Bounds ba = Swept(a);
                 foreach (Collider b in live)
                 {
                     if (ReferenceEquals(a, b) || a.go == b.go) continue;
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    if (!ba.Intersects(b.bounds)) continue;
+                    if (!ba.Intersects(Swept(b))) continue;
                     var key = a.instanceId < b.instanceId ? (a, b) : (b, a);
                     if (now.Add(key) && !touching.Contains(key)) entered.Add(key);
                 }
             }
             touching = now;
+            lastPositions = new Dictionary<Rigidbody, Vector3>();
+            foreach (Rigidbody rb in EngineLoop.bodies)
+                if (!rb.destroyed && rb.go.InScene) lastPositions[rb] = rb.position;
             foreach (var (a, b) in entered)
             {
                 if (!a.IsLive || !b.IsLive) continue;

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using Harvest.Host;
+using Selnotor.Harvest.Game;
+using Selnotor.Harvest.Management;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -40,6 +42,31 @@ namespace Harvest.Tests
 			foreach (string command in commands)
 				this.Host.Execute(command);
 			return this;
+		}
+
+		/// <summary>
+		/// Plays a new game in slot 0 (a free slot) the way a player does: click 4, click 11 0, the name, click 9 2;
+		/// Esc skips the wagon ride, clicks go through the intro's lines, and Esc wakes the player from the intro's
+		/// sleep. Afterwards the player stands in the house at (3,3) (CurrentMap house), playing.
+		/// </summary>
+		public GameRun NewGame(string name = "Anna")
+		{
+			if (this.Host == null)
+				this.Start();
+			this.Do("click 4", "click 11 0", "set GuiReference.CharakterErstellung.PlayerName.text " + name, "click 9 2", "frames 30", "key Escape");
+			for (int i = 0; i < 20 && GameManager.BattleManager.PlayerCharacter.CurrentStatus != PlayerCharacter.PlayerStatus.asleep; i++)
+				this.Do("mouse 0", "frames 10");
+			return this.Do("key Escape");
+		}
+
+		/// <summary>
+		/// After NewGame: marks the cat lesson as played (ChildTutorial, which the first way out would start), walks
+		/// from (3,3) onto the house door at (4,1) and uses it. The player then stands at the farm's spawn (18,43), the door front.
+		/// </summary>
+		public GameRun OnFarm()
+		{
+			GameManager.FlowManager.CurrentSaveGame.ChildTutorial = true;
+			return this.Do("axis Horizontal 1 15", "axis Vertical -1 30", "key Space");
 		}
 
 		public string Output { get { return this.output.ToString(); } }

@@ -22,6 +22,9 @@ namespace Harvest.Tests
 					Assert.Equal("de_50_50_50_50_0_True_False_1_", run.File("config.sav").Trim());
 					Assert.Equal(Languages.German, GameManager.GoogleDocRetriever.CurrentLanguage);
 					Assert.Contains("window MainMenu", run.Host.Screen());
+					Assert.True(GameManager.FlowManager.Names_Male.Count >= 50 && GameManager.FlowManager.Names_Female.Count >= 50);
+					Assert.Same(GameManager.MusicMono.MainTheme, GameManager.MusicMono.MusicSource.clip);
+					Assert.True(GameManager.MusicMono.MusicSource.isPlaying);
 				}
 			}
 			finally { EngineLoop.SystemLanguage = SystemLanguage.English; }
