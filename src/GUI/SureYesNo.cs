@@ -7,7 +7,7 @@ namespace Selnotor.Harvest.GUI
 {
     /// <summary>
     /// Yes/no question. Hide(false) is yes, Hide(true) is no (Escape always answers no).
-    /// Ids: 0 quit the game, 1 quit to the main menu, 2/3 repair the top/bottom bridge, 4/5/6
+    /// Ids: 0 quit the game, 2/3 repair the top/bottom bridge, 4/5/6
     /// overwrite save slot 0/1/2, 7 leave the editor (both editors).
     /// </summary>
     public class SureYesNo : MonoBehaviour
@@ -24,9 +24,6 @@ namespace Selnotor.Harvest.GUI
             {
                 case 0:
                     this.Question.text = GoogleDocRetriever.GetLocalizedText("5000");
-                    break;
-                case 1:
-                    this.Question.text = GoogleDocRetriever.GetLocalizedText("5001");
                     break;
                 case 2:
                 case 3:
@@ -46,7 +43,7 @@ namespace Selnotor.Harvest.GUI
             this.Main.SetActive(true);
 
             // Questions asked during play pause it, so Escape reaches this box and not the options.
-            if (id >= 1 && id <= 3)
+            if (id == 2 || id == 3)
             {
                 GameManager.CurrentGameState = GameManager.GameState.Pause;
             }
@@ -67,18 +64,6 @@ namespace Selnotor.Harvest.GUI
                     }
                     GameManager.GuiReference.MainMenu.SetActive(true);
                     GameManager.FlowManager.CurrentMainWindow = GameManager.GuiReference.MainMenu;
-                    break;
-                case 1:
-                    if (!cancel)
-                    {
-                        GameManager.FileManager.UpdateSavegameFile();
-                        GameManager.FileManager.UpdateSavegameFileMap();
-                        GameManager.BattleManager.QuitToMainMenu();
-                        GameManager.FlowManager.CurrentMainWindow = GameManager.GuiReference.MainMenu;
-                        Time.timeScale = 1f;
-                        break;
-                    }
-                    GameManager.CurrentGameState = GameManager.GameState.Playing;
                     break;
                 case 2:
                 case 3:

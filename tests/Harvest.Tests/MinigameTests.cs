@@ -57,19 +57,20 @@ namespace Harvest.Tests
 			Assert.Contains("window FishingFangen", run.Host.Screen());
 		}
 
-		/// <summary>Holds the button while the player's slider is below the fish (or never), until fishing ends.</summary>
+		/// <summary>Holds the button to move the player's slider towards the fish (or away from it), until fishing
+		/// ends.</summary>
 		static void Reel(GameRun run, bool follow)
 		{
 			FishingFangen reel = GameManager.GuiReference.FishingFangen;
 			for (int i = 0; i < 1000 && Player.CurrentStatus == PlayerCharacter.PlayerStatus.fishing; i++)
-				run.Do(follow && reel.PlayerSlider.value < reel.FishSlider.value ? "mouse 0 2" : "frames 1");
+				run.Do(follow == (reel.PlayerSlider.value < reel.FishSlider.value) ? "mouse 0 2" : "frames 1");
 			Assert.Equal(PlayerCharacter.PlayerStatus.normal, Player.CurrentStatus);
 		}
 
 		[Fact]
 		public void WaterWantsTheLessonWhichTheFirstTalkToTheAnglerPlays()
 		{
-			using (GameRun run = new GameRun().Start("--seed", System.Environment.GetEnvironmentVariable("MSEED") ?? "7").NewGame().OnFarm())
+			using (GameRun run = new GameRun().NewGame().OnFarm())
 			{
 				Stand(run, 26, 14, "axis Horizontal 1 1");
 				run.Do("mouse 1");
@@ -97,7 +98,7 @@ namespace Harvest.Tests
 		[Fact]
 		public void AWellTimedCastAndHookCatchAFishAndLettingGoLosesOne()
 		{
-			using (GameRun run = new GameRun().Start("--steam", "--seed", System.Environment.GetEnvironmentVariable("MSEED") ?? "7").NewGame().OnFarm())
+			using (GameRun run = new GameRun().Start("--steam").NewGame().OnFarm())
 			{
 				Game.FishingTutorial = true;
 				Game.Quests = new List<Quest> { new Quest(2, QuestSystem.QuestTypes.Angeln) };
@@ -126,7 +127,7 @@ namespace Harvest.Tests
 		[Fact]
 		public void ACastOutsideTheMiddleOrAClickBeforeTheBiteEndsFishing()
 		{
-			using (GameRun run = new GameRun().Start("--seed", System.Environment.GetEnvironmentVariable("MSEED") ?? "7").NewGame().OnFarm())
+			using (GameRun run = new GameRun().NewGame().OnFarm())
 			{
 				Game.FishingTutorial = true;
 				Stand(run, 26, 14, "axis Horizontal 1 1");
@@ -147,7 +148,7 @@ namespace Harvest.Tests
 		[Fact]
 		public void ThreeHitsFellATreeWhichStandsAgainTheNextDay()
 		{
-			using (GameRun run = new GameRun().Start("--steam", "--seed", System.Environment.GetEnvironmentVariable("MSEED") ?? "7").NewGame().OnFarm())
+			using (GameRun run = new GameRun().Start("--steam").NewGame().OnFarm())
 			{
 				Interactable tree = GameManager.BattleManager.Spielfeld[14, 47].Interactable;
 				Assert.Equal(Interactable.InteractableTypes.tree, tree.InteractableType);
@@ -174,7 +175,7 @@ namespace Harvest.Tests
 		[Fact]
 		public void ASwipeThroughALogTurnsWoodIntoALogAndTheGameEndsAndSaves()
 		{
-			using (GameRun run = new GameRun().Start("--seed", System.Environment.GetEnvironmentVariable("MSEED") ?? "7").NewGame().OnFarm())
+			using (GameRun run = new GameRun().NewGame().OnFarm())
 			{
 				Game.GainItemStartUp(new Item(Item.ItemTypes.Holz), 3);
 				Stand(run, 13, 42, "axis Vertical 1 1");
@@ -233,7 +234,7 @@ namespace Harvest.Tests
 		[Fact]
 		public void AFullRoundOnTheGeneratorPaysItsEnergyAndTheQuestOnce()
 		{
-			using (GameRun run = new GameRun().Start("--seed", System.Environment.GetEnvironmentVariable("MSEED") ?? "7").NewGame().OnFarm())
+			using (GameRun run = new GameRun().NewGame().OnFarm())
 			{
 				Game.Quests = new List<Quest> { new Quest(1, QuestSystem.QuestTypes.Generator), new Quest(2, QuestSystem.QuestTypes.Trog), new Quest(3, QuestSystem.QuestTypes.Karotten) };
 				Generator(run);
@@ -258,7 +259,7 @@ namespace Harvest.Tests
 		[Fact]
 		public void AWrongButtonLeavesItsZoneRedAndTheEnergyShort()
 		{
-			using (GameRun run = new GameRun().Start("--seed", System.Environment.GetEnvironmentVariable("MSEED") ?? "7").NewGame().OnFarm())
+			using (GameRun run = new GameRun().NewGame().OnFarm())
 			{
 				Game.Quests = new List<Quest> { new Quest(1, QuestSystem.QuestTypes.Generator) };
 				Generator(run, 0);
@@ -284,7 +285,7 @@ namespace Harvest.Tests
 		[Fact]
 		public void TheWheelPaysOnePrizeADay()
 		{
-			using (GameRun run = new GameRun().Start("--seed", System.Environment.GetEnvironmentVariable("MSEED") ?? "7").NewGame().OnFarm())
+			using (GameRun run = new GameRun().NewGame().OnFarm())
 			{
 				Stand(run, 24, 37, "axis Vertical -1 1");
 				run.Do("key Space");
