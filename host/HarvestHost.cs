@@ -165,8 +165,7 @@ namespace Harvest.Host
 				Console.WriteLine("button " + id + " " + additionalID + " is not on screen");
 				return false;
 			}
-			EventSystem.Click(button.gameObject);
-			this.Frames(1);
+			this.Press(button.gameObject);
 			return true;
 		}
 
@@ -179,9 +178,24 @@ namespace Harvest.Host
 				Console.WriteLine("tile " + identifier + " is not on screen");
 				return false;
 			}
-			EventSystem.Click(tile.gameObject);
-			this.Frames(1);
+			this.Press(tile.gameObject);
 			return true;
+		}
+
+		/// <summary>
+		/// A click as the player makes it: the pointer enters the control, button 0 goes down for a frame and comes
+		/// up on it, the click event comes first in that frame (the game's scripts see the release too), then the
+		/// pointer leaves.
+		/// </summary>
+		void Press(GameObject control)
+		{
+			EventSystem.Enter(control);
+			Input.SetMouseButton(0, true);
+			this.Frames(1);
+			Input.SetMouseButton(0, false);
+			EventSystem.Click(control);
+			this.Frames(1);
+			EventSystem.Exit(control);
 		}
 
 		static IEnumerable<T> Components<T>() where T : Component

@@ -89,6 +89,8 @@ namespace Selnotor.Harvest.GUI
                         }
                     }
                     GameManager.CurrentGameState = GameManager.GameState.Playing;
+                    // Closed into running play: the answering click must not act on the bridge again.
+                    GameManager.PlayerInput.mouseHold = 0.2f;
                     break;
                 case 4:
                 case 5:

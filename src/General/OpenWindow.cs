@@ -225,6 +225,7 @@ namespace Selnotor.Harvest.General
         case 13:
           UnityEngine.Debug.Log((object) "test");
           GameManager.BattleManager.Lumberjack.Delete();
+          GameManager.PlayerInput.mouseHold = 0.2f;
           break;
         case 14:
           if (this.AdditionalID == 0)
