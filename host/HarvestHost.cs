@@ -74,18 +74,10 @@ namespace Harvest.Host
 				{
 					case "frames": this.Frames(Int(p, 1, 1)); break;
 					case "key": this.Key(p); break;
-					case "mouse":
-						Input.SetMouseButton(Int(p, 1, 0), true);
-						this.Frames(Int(p, 2, 1));
-						Input.SetMouseButton(Int(p, 1, 0), false);
-						this.Frames(1);
-						break;
+					case "mouse": this.Hold(down => Input.SetMouseButton(Int(p, 1, 0), down), Int(p, 2, 1)); break;
 					case "axis":
 						p = Words(line).ToArray();
-						Input.SetAxis(p[1], Float(p[2]));
-						this.Frames(Int(p, 3, 1));
-						Input.SetAxis(p[1], 0f);
-						this.Frames(1);
+						this.Hold(down => Input.SetAxis(p[1], down ? Float(p[2]) : 0f), Int(p, 3, 1));
 						break;
 					case "pointer": Input.SetMousePosition(new Vector3(Float(p[1]), Float(p[2]), 0f)); break;
 					case "drag": this.Drag(p); break;
@@ -124,21 +116,20 @@ namespace Harvest.Host
 
 		void Key(string[] p)
 		{
-			string name = p[1];
-			int n = 1;
 			// "joystick 1 button 0" is a key name with spaces.
-			if (name == "joystick")
-			{
-				name = string.Join(" ", p.Skip(1).Take(4));
-				n = Int(p, 5, 1);
-			}
-			else
-				n = Int(p, 2, 1);
+			bool joystick = p[1] == "joystick";
+			string name = joystick ? string.Join(" ", p.Skip(1).Take(4)) : p[1];
 			KeyCode code;
 			bool isCode = Enum.TryParse(name, true, out code);
-			if (isCode) Input.SetKey(code, true); else Input.SetKey(name, true);
+			this.Hold(down => { if (isCode) Input.SetKey(code, down); else Input.SetKey(name, down); }, Int(p, joystick ? 5 : 2, 1));
+		}
+
+		/// <summary>Holds an input for n frames, then releases it for one frame.</summary>
+		void Hold(Action<bool> press, int n)
+		{
+			press(true);
 			this.Frames(n);
-			if (isCode) Input.SetKey(code, false); else Input.SetKey(name, false);
+			press(false);
 			this.Frames(1);
 		}
 
@@ -157,29 +148,27 @@ namespace Harvest.Host
 			this.Frames(1);
 		}
 
-		public bool Click(int id, int additionalID)
+		public void Click(int id, int additionalID)
 		{
 			OpenWindow button = Components<OpenWindow>().FirstOrDefault(b => b.id == id && b.AdditionalID == additionalID && b.gameObject.activeInHierarchy);
 			if (button == null)
 			{
 				Console.WriteLine("button " + id + " " + additionalID + " is not on screen");
-				return false;
+				return;
 			}
 			this.Press(button.gameObject);
-			return true;
 		}
 
 		/// <summary>Clicks the editor list entry (SelectListTile) with that identifier if it is on screen.</summary>
-		public bool Tile(string identifier)
+		public void Tile(string identifier)
 		{
 			Selnotor.Heaven.General.SelectListTile tile = Components<Selnotor.Heaven.General.SelectListTile>().FirstOrDefault(t => t.Identifier == identifier && t.gameObject.activeInHierarchy);
 			if (tile == null)
 			{
 				Console.WriteLine("tile " + identifier + " is not on screen");
-				return false;
+				return;
 			}
 			this.Press(tile.gameObject);
-			return true;
 		}
 
 		/// <summary>
@@ -280,14 +269,10 @@ namespace Harvest.Host
 		{
 			List<string> lines = new List<string>();
 			foreach (Component window in SceneBuilder.Windows())
-			{
-				FieldInfo main = window.GetType().GetField("Main");
-				GameObject panel = main != null ? main.GetValue(window) as GameObject : null;
-				if (panel != null && panel.activeInHierarchy)
+				if (SceneBuilder.Panel(window).activeInHierarchy)
 					lines.Add("window " + window.GetType().Name);
-			}
 			foreach (GameObject screen in SceneBuilder.Screens())
-				if (screen != null && screen.activeInHierarchy)
+				if (screen.activeInHierarchy)
 					lines.Add("window " + screen.name);
 			foreach (UnityEngine.UI.Text text in Components<UnityEngine.UI.Text>())
 				if (text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))

@@ -45,7 +45,7 @@ namespace Harvest.Host
 			// A window's controls sit on its Main panel, so they show only while it is open.
 			foreach (Component window in Windows())
 			{
-				GameObject main = window.GetType().GetField("Main").GetValue(window) as GameObject;
+				GameObject main = Panel(window);
 				foreach (FieldInfo field in window.GetType().GetFields())
 				{
 					object value = field.GetValue(window);
@@ -109,11 +109,7 @@ namespace Harvest.Host
 		static void Tiles(GameObject parent)
 		{
 			foreach (string id in new FlowManager().EditorPrices.Keys)
-			{
-				GameObject go = new GameObject("Tile_" + id);
-				go.transform.SetParent(parent.transform, false);
-				go.AddComponent<Selnotor.Heaven.General.SelectListTile>().Identifier = id;
-			}
+				Part(parent, "Tile_" + id).AddComponent<Selnotor.Heaven.General.SelectListTile>().Identifier = id;
 		}
 
 		static GameObject Part(GameObject parent, string name)
@@ -126,8 +122,7 @@ namespace Harvest.Host
 		/// <summary>A label whose text follows the language.</summary>
 		static void Label(GameObject parent, string id)
 		{
-			GameObject label = new GameObject("Label" + id);
-			label.transform.SetParent(parent.transform, false);
+			GameObject label = Part(parent, "Label" + id);
 			label.AddComponent<Text>();
 			label.AddComponent<LocalLoka>().ID = id;
 		}
@@ -137,14 +132,18 @@ namespace Harvest.Host
 			List<OpenWindow> buttons = new List<OpenWindow>();
 			foreach (int additionalID in additionalIDs)
 			{
-				GameObject go = new GameObject("Button" + id + "_" + additionalID);
-				go.transform.SetParent(parent.transform, false);
-				OpenWindow button = go.AddComponent<OpenWindow>();
+				OpenWindow button = Part(parent, "Button" + id + "_" + additionalID).AddComponent<OpenWindow>();
 				button.id = id;
 				button.AdditionalID = additionalID;
 				buttons.Add(button);
 			}
 			return buttons;
+		}
+
+		/// <summary>A window's Main panel.</summary>
+		public static GameObject Panel(Component window)
+		{
+			return window.GetType().GetField("Main").GetValue(window) as GameObject;
 		}
 
 		/// <summary>The window components GuiReference holds (each with a Main panel).</summary>

@@ -83,10 +83,7 @@ namespace Selnotor.Harvest.GUI
         {
             this.Main.SetActive(false);
             // PlayerCharacter reopens the box every frame while the status is still talking.
-            if (GameManager.BattleManager.PlayerCharacter != null)
-            {
-                GameManager.BattleManager.PlayerCharacter.CurrentStatus = PlayerCharacter.PlayerStatus.normal;
-            }
+            GameManager.BattleManager.PlayerCharacter.CurrentStatus = PlayerCharacter.PlayerStatus.normal;
 
             // NPC.Interact and Animal.Interact hold their partner with a huge cooldown.
             if (this.Animal2 != null)
@@ -110,12 +107,6 @@ namespace Selnotor.Harvest.GUI
                     lover.SetJob(NPC.Jobs.LeaveVillage);
                 }
             }
-
-            this.speaker = null;
-            this.npc = null;
-            this.Postbotin = false;
-            this.Animal = false;
-            this.Animal2 = null;
         }
 
         Sprite GetPortrait(string speaker, bool male, int modelId)

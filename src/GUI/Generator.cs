@@ -49,7 +49,7 @@ namespace Selnotor.Harvest.GUI
             GameManager.BattleManager.PlayerCharacter.CurrentStatus = PlayerCharacter.PlayerStatus.normal;
 
             int cleared = areas.Count(a => a.Cleared);
-            bool allCleared = areas.Count > 0 && cleared == areas.Count;
+            bool allCleared = cleared == areas.Count;
             if (cleared > 0)
             {
                 int maxEnergy = GameManager.FlowManager.CurrentSaveGame.GeneratorVersion == 0 ? GameManager.FlowManager.Generator1MaxEnergy : GameManager.FlowManager.Generator2MaxEnergy;

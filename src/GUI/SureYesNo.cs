@@ -114,10 +114,8 @@ namespace Selnotor.Harvest.GUI
                         GameManager.GuiReference.PlayerEditorUI.Main.SetActive(false);
                         GameManager.LevelEditor.Reset();
                         GameManager.BattleManager.Reset();
-                        GameManager.CurrentGameScene = GameManager.GameScene.Singleplayer;
                         GameManager.BattleManager.Setup(false);
                         GameManager.FileManager.LoadLevel("map", true);
-                        GameManager.MusicMono.PlayThemeAfterFading(GameManager.MusicMono.BattleTheme, true);
                         break;
                     }
                     GameManager.LevelEditor.Reset();

@@ -67,7 +67,6 @@ namespace Selnotor.Harvest.Management
         public FileManager()
         {
             GamePath = Application.persistentDataPath;
-            Directory.CreateDirectory(GamePath);
         }
 
         #region Config and savegame
@@ -104,14 +103,8 @@ namespace Selnotor.Harvest.Management
                 CopyBeeTreeTime();
             }
 
-            string version = GameManager.GuiReference.SaveGameVersion;
-            if (string.IsNullOrEmpty(version))
-            {
-                version = "4";
-            }
-
             StreamWriter sw = File.CreateText(GamePath + "/Savegame.sav");
-            sw.WriteLine(version);
+            sw.WriteLine(GameManager.GuiReference.SaveGameVersion);
             for (int i = 0; i < 3; i++)
             {
                 SaveGame sg = GameManager.FlowManager.SaveGames[i];
@@ -215,7 +208,7 @@ namespace Selnotor.Harvest.Management
         // A game is running on the farm (the main map or the house, which share one level).
         private bool IsOnFarm()
         {
-            return GameManager.CurrentGameScene == GameManager.GameScene.Singleplayer && GameManager.FlowManager.CurrentSaveGame != null
+            return GameManager.CurrentGameScene == GameManager.GameScene.Singleplayer
                 && (GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.main || GameManager.FlowManager.CurrentSaveGame.CurrentMap == BattleManager.MapTypes.house);
         }
 
@@ -257,14 +250,7 @@ namespace Selnotor.Harvest.Management
 
         private void LoadTemplate(string name, bool play, bool savedPosition)
         {
-            TextAsset template = Resources.Load<TextAsset>("Levels/" + name);
-            if (template == null)
-            {
-                // The developer editor starts a level that has no template yet empty.
-                Debug.Log("level not found: " + name);
-                return;
-            }
-            Load(name, template.text, play, false, savedPosition);
+            Load(name, Resources.Load<TextAsset>("Levels/" + name).text, play, false, savedPosition);
         }
 
         /// <summary>
@@ -298,7 +284,6 @@ namespace Selnotor.Harvest.Management
         public void SaveEditorLevel()
         {
             string folder = Application.dataPath + "/Resources/Levels/";
-            Directory.CreateDirectory(folder);
             File.WriteAllLines(folder + GameManager.LevelEditor.Levelname + ".txt",
                 WriteLevel(GameManager.LevelEditor.Levelname, GameManager.BattleManager.CurrentLevelSizeX, GameManager.BattleManager.CurrentLevelSizeY, false));
             Debug.Log("level saved: " + GameManager.LevelEditor.Levelname);

@@ -114,10 +114,7 @@ namespace Selnotor.Harvest.Management
                     break;
                 case GameScene.Singleplayer:
                     // Pause is handled inside BattleManager.Update.
-                    if (BattleManager.PlayerCharacter != null)
-                    {
-                        BattleManager.Update();
-                    }
+                    BattleManager.Update();
                     break;
                 case GameScene.Editor:
                     PlayerInput.CheckInputEditor();

@@ -52,8 +52,6 @@ namespace Steamworks
     public struct LobbyChatMsg_t
     {
         public ulong m_ulSteamIDLobby;
-        public ulong m_ulSteamIDUser;
-        public EChatEntryType m_eChatEntryType;
         public uint m_iChatID;
     }
 

@@ -6,9 +6,6 @@ namespace Steamworks
 {
     public static class SteamAPI
     {
-        /// <summary>Set by Init, cleared by Shutdown. Nothing else checks it.</summary>
-        public static bool Initialized;
-
         internal struct Pending
         {
             public object Data;
@@ -21,13 +18,7 @@ namespace Steamworks
 
         public static bool Init()
         {
-            Initialized = true;
             return true;
-        }
-
-        public static void Shutdown()
-        {
-            Initialized = false;
         }
 
         /// <summary>
@@ -51,14 +42,12 @@ namespace Steamworks
         /// <summary>For tests: forgets stats, achievements, lobbies, queued and registered callbacks.</summary>
         public static void Reset()
         {
-            Initialized = false;
             Queue.Clear();
             Handlers.Clear();
             nextCall = 1;
             SteamUserStats.Stats.Clear();
             SteamUserStats.Achievements.Clear();
             SteamUserStats.StoreCount = 0;
-            SteamFriends.PersonaName = "Player";
             SteamFriends.Overlays.Clear();
             SteamMatchmaking.Lobbies.Clear();
         }
@@ -124,21 +113,16 @@ namespace Steamworks
 
     public enum ELobbyType
     {
-        k_ELobbyTypePrivate,
-        k_ELobbyTypeFriendsOnly,
-        k_ELobbyTypePublic,
-        k_ELobbyTypeInvisible
+        k_ELobbyTypeFriendsOnly = 1
     }
 
     public enum EChatEntryType
     {
-        k_EChatEntryTypeInvalid,
-        k_EChatEntryTypeChatMsg
+        k_EChatEntryTypeChatMsg = 1
     }
 
     public enum EResult
     {
-        k_EResultOK = 1,
-        k_EResultFail = 2
+        k_EResultOK = 1
     }
 }

@@ -10,7 +10,7 @@ namespace Steamworks
         /// <summary>The local user, the only member of lobbies created here.</summary>
         public static readonly CSteamID LocalUser = new CSteamID(1000001);
 
-        public static string PersonaName = "Player";
+        const string PersonaName = "Player";
 
         /// <summary>What the overlay was asked to show: "invite LOBBY" or a web address.</summary>
         public static readonly List<string> Overlays = new List<string>();

@@ -17,8 +17,6 @@ namespace Steamworks
     public class SteamLobby
     {
         public CSteamID Id;
-        public ELobbyType Type;
-        public int MaxMembers;
         public readonly List<CSteamID> Members = new List<CSteamID>();
         /// <summary>Every message sent to the lobby; the chat id is the index.</summary>
         public readonly List<SteamChatEntry> Chat = new List<SteamChatEntry>();
@@ -39,9 +37,7 @@ namespace Steamworks
         {
             SteamLobby lobby = new SteamLobby
             {
-                Id = new CSteamID(FirstLobbyId + (ulong)Lobbies.Count),
-                Type = eLobbyType,
-                MaxMembers = cMaxMembers
+                Id = new CSteamID(FirstLobbyId + (ulong)Lobbies.Count)
             };
             lobby.Members.Add(SteamFriends.LocalUser);
             Lobbies[lobby.Id.m_SteamID] = lobby;
@@ -99,8 +95,6 @@ namespace Steamworks
                 SteamAPI.QueueCallback(new LobbyChatMsg_t
                 {
                     m_ulSteamIDLobby = steamIDLobby.m_SteamID,
-                    m_ulSteamIDUser = entry.User.m_SteamID,
-                    m_eChatEntryType = entry.Type,
                     m_iChatID = (uint)(lobby.Chat.Count - 1)
                 });
             }
@@ -108,19 +102,11 @@ namespace Steamworks
         }
 
         /// <summary>
-        /// Copies the entry's bytes (at most cubData) into pvData and returns how many were copied;
-        /// 0 with Nil and Invalid for an unknown lobby or chat id.
+        /// Copies the entry's bytes (at most cubData) into pvData and returns how many were copied.
         /// </summary>
         public static int GetLobbyChatEntry(CSteamID steamIDLobby, int iChatID, out CSteamID pSteamIDUser, byte[] pvData, int cubData, out EChatEntryType peChatEntryType)
         {
-            SteamLobby lobby;
-            if (!Lobbies.TryGetValue(steamIDLobby.m_SteamID, out lobby) || iChatID < 0 || iChatID >= lobby.Chat.Count)
-            {
-                pSteamIDUser = CSteamID.Nil;
-                peChatEntryType = EChatEntryType.k_EChatEntryTypeInvalid;
-                return 0;
-            }
-            SteamChatEntry entry = lobby.Chat[iChatID];
+            SteamChatEntry entry = Lobbies[steamIDLobby.m_SteamID].Chat[iChatID];
             pSteamIDUser = entry.User;
             peChatEntryType = entry.Type;
             int count = Math.Min(entry.Data.Length, cubData);

@@ -1,5 +1,5 @@
 // Stand-in for the Liquidum rain-and-thunder effect asset (GuiReference.Liquidum): the public fields the game
-// writes; a requested thunder strike (ThunderEmitNow) is "emitted" on the next Update and the flag cleared.
+// writes; nothing is emitted.
 using UnityEngine;
 
 public class Liquidum : MonoBehaviour
@@ -10,10 +10,4 @@ public class Liquidum : MonoBehaviour
     public bool UseThunderBolts;
     public bool ThunderEmitNow;
     public float ThundersSoundVolume;
-
-    void Update()
-    {
-        if (ThunderEmitNow)
-            ThunderEmitNow = false;
-    }
 }

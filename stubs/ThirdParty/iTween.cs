@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class iTween
 {
-    public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, spring }
+    public enum EaseType { linear }
 
     enum Kind { Move, Rotate, Audio }
 
@@ -58,8 +58,8 @@ public static class iTween
         Start(target, args, Kind.Audio, t =>
         {
             t.source = target.GetComponent<AudioSource>();
-            t.fromF = t.source != null ? t.source.volume : 0f;
-            t.toF = args.ContainsKey("volume") ? Convert.ToSingle(args["volume"]) : t.fromF;
+            t.fromF = t.source.volume;
+            t.toF = Convert.ToSingle(args["volume"]);
         });
     }
 
@@ -71,7 +71,7 @@ public static class iTween
         {
             target = target,
             kind = kind,
-            duration = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f,
+            duration = Convert.ToSingle(args["time"]),
             oncomplete = args["oncomplete"] as string,
         };
         setup(t);
@@ -91,7 +91,7 @@ public static class iTween
             {
                 case Kind.Move: t.target.transform.position = Vector3.LerpUnclamped(t.fromV, t.toV, k); break;
                 case Kind.Rotate: t.target.transform.rotation = Quaternion.Euler(Vector3.LerpUnclamped(t.fromV, t.toV, k)); break;
-                case Kind.Audio: if (t.source != null) t.source.volume = t.fromF + (t.toF - t.fromF) * k; break;
+                case Kind.Audio: t.source.volume = t.fromF + (t.toF - t.fromF) * k; break;
             }
             if (k >= 1f)
             {

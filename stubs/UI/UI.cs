@@ -1,32 +1,25 @@
 // Stand-in for UnityEngine.UI: the UI components keep the values set on them (text, sprite, isOn, value ...);
 // nothing is laid out or drawn.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine.UI
 {
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public Font font;
         public int fontSize = 14;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
     }
@@ -38,17 +31,16 @@ namespace UnityEngine.UI
         public bool isOn;
     }
 
-    /// <summary>value is clamped to [minValue, maxValue] as in Unity (defaults 0 and 1).</summary>
+    /// <summary>value is clamped to [0, maxValue] as in Unity (maxValue defaults to 1).</summary>
     public class Slider : Selectable
     {
         float valueField;
-        public float minValue = 0f;
         public float maxValue = 1f;
 
         public float value
         {
             get => valueField;
-            set => valueField = Mathf.Clamp(value, minValue, maxValue);
+            set => valueField = Mathf.Clamp(value, 0f, maxValue);
         }
     }
 

@@ -1,41 +1,21 @@
 // Stand-in for Unity's rendering, audio and animation components and assets. They do no real work: they keep
 // what is set on them (Camera also maps screen points to the world with a plain linear mapping).
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
     // ---- assets ---------------------------------------------------------------------------------------------------
 
-    public class Sprite : Object
-    {
-        public Sprite() { }
-        public Sprite(string name) { objectName = name; }
-    }
+    public class Sprite : Object { }
 
-    public class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { objectName = name; }
-    }
+    public class Font : Object { }
 
-    public class Texture2D : Object
-    {
-        public int width;
-        public int height;
-
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(string name) { objectName = name; }
-        internal Texture2D() { }
-    }
+    public class Texture2D : Object { }
 
     public class AudioClip : Object
     {
         /// <summary>Seconds; a placeholder clip lasts 1 second.</summary>
-        public float length { get; set; } = 1f;
-
-        public AudioClip() { }
-        public AudioClip(string name, float length = 1f) { objectName = name; this.length = length; }
+        public float length => 1f;
     }
 
     // ---- components -----------------------------------------------------------------------------------------------
@@ -78,23 +58,16 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         [EngineState] bool playing;
 
         public bool isPlaying => playing;
 
         public void Play() => playing = clip != null;
         public void Pause() => playing = false;
-        public void UnPause() => playing = clip != null;
         public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
 
         /// <summary>Fire-and-forget: nothing is played and no object is made.</summary>
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
 
@@ -105,33 +78,20 @@ namespace UnityEngine
         [EngineState] public readonly Dictionary<string, bool> Bools = new Dictionary<string, bool>();
         [EngineState] public readonly Dictionary<string, float> Floats = new Dictionary<string, float>();
         [EngineState] public readonly List<string> Triggers = new List<string>();
-        public float speed = 1f;
 
         public void Play(string stateName) => CurrentState = stateName;
-        public void Play(string stateName, int layer) => CurrentState = stateName;
-        public void Play(string stateName, int layer, float normalizedTime) => CurrentState = stateName;
         public void SetBool(string name, bool value) => Bools[name] = value;
-        public bool GetBool(string name) => Bools.TryGetValue(name, out bool v) && v;
         public void SetFloat(string name, float value) => Floats[name] = value;
-        public float GetFloat(string name) => Floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetTrigger(string name) => Triggers.Add(name);
-        public void ResetTrigger(string name) => Triggers.RemoveAll(t => t == name);
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-    }
-
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
         public static bool DebugBuild;
         /// <summary>Application.systemLanguage.</summary>
         public static SystemLanguage SystemLanguage = SystemLanguage.English;
-        /// <summary>Frames run so far (Time.frameCount).</summary>
-        public static int FrameCount;
         /// <summary>What OnGUI drew (GUILayout.Label) in the last frame; cleared before each OnGUI pass.</summary>
         public static List<string> GuiLabels = new List<string>();
         /// <summary>World point under the pointer; the collider whose x/z bounds contain it gets OnMouseOver.</summary>
@@ -70,7 +68,6 @@ namespace UnityEngine
             ProcessDestroyQueue();
             Time.Advance();
             Input.EndFrame();
-            FrameCount++;
 
             if (pendingLevel.HasValue)
             {
@@ -93,7 +90,6 @@ namespace UnityEngine
             Application.loadedLevelValue = 0;
             QuitRequested = false;
             PointerWorld = null;
-            FrameCount = 0;
         }
 
         /// <summary>Seeds UnityEngine.Random.</summary>
@@ -222,10 +218,10 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message method if the behaviour has one; an exception is logged and the frame goes on, as in Unity.</summary>
-        internal static bool Send(MonoBehaviour mb, string name, object arg = null)
+        internal static void Send(MonoBehaviour mb, string name, object arg = null)
         {
             MethodInfo m = FindMethod(mb.GetType(), name);
-            if (m == null) return false;
+            if (m == null) return;
             object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
             try
             {
@@ -235,7 +231,6 @@ namespace UnityEngine
             {
                 Debug.LogException(e.InnerException ?? e);
             }
-            return true;
         }
 
         /// <summary>Sends a message to every MonoBehaviour on the object (SendMessage).</summary>
@@ -267,9 +262,8 @@ namespace UnityEngine
             {
                 if (mouseOver != null) SendToLive(mouseOver.gameObject, "OnMouseExit");
                 mouseOver = hit;
-                if (hit != null) SendToLive(hit.gameObject, "OnMouseEnter");
             }
-            if (hit != null && hit == mouseOver) SendToLive(hit.gameObject, "OnMouseOver");
+            if (hit != null) SendToLive(hit.gameObject, "OnMouseOver");
         }
 
         static void SendToLive(GameObject go, string name)

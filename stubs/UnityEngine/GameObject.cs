@@ -20,11 +20,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false) { }
 
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         internal GameObject(string name, bool prefab)
         {
             objectName = name;
@@ -55,8 +50,6 @@ namespace UnityEngine
             EngineLoop.RefreshTree(this);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         // ---- components ------------------------------------------------------------------------------------
 
         public T GetComponent<T>()
@@ -74,14 +67,6 @@ namespace UnityEngine
         }
 
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
-        }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
@@ -109,12 +94,10 @@ namespace UnityEngine
             return default;
         }
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
         /// <summary>Adds a component; on an active scene object a MonoBehaviour gets Awake and OnEnable now, like Unity.</summary>
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            Component c = AddComponentDeferred(type);
+            var c = (T)AddComponentDeferred(typeof(T));
             EngineLoop.AwakeNow(c);
             return c;
         }
@@ -158,32 +141,6 @@ namespace UnityEngine
             return rt;
         }
 
-        // ---- find -------------------------------------------------------------------------------------------
-
-        /// <summary>An active scene object by name, or by path "a/b" from a root object.</summary>
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                string first = path.Split('/')[0];
-                foreach (GameObject go in EngineLoop.AllObjects())
-                {
-                    if (go.transform.parentValue != null || go.objectName != first || !go.activeInHierarchy) continue;
-                    Transform t = go.transform.Find(path.Substring(first.Length).TrimStart('/'));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            return EngineLoop.AllObjects().FirstOrDefault(g => g.objectName == name && g.activeInHierarchy);
-        }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-
         internal bool InScene => !isPrefab && !destroyed;
     }
 
@@ -196,15 +153,7 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go != null ? go.name : objectName; set { if (go != null) go.name = value; else objectName = value; } }
 
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -221,8 +170,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) EngineLoop.RefreshEnabled(mb);
             }
         }
-
-        public bool isActiveAndEnabled => enabledValue && go != null && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -18,8 +18,6 @@ namespace UnityEngine
         static long lastId;
         internal readonly long instanceId = System.Threading.Interlocked.Increment(ref lastId);
 
-        public int GetInstanceID() => (int)instanceId;
-
         public virtual string name { get => objectName; set => objectName = value; }
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -50,40 +48,17 @@ namespace UnityEngine
             EngineLoop.QueueDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!ReferenceEquals(obj, null)) EngineLoop.DestroyNow(obj);
-        }
-
-        /// <summary>Does nothing: the stand-in has one scene; Application.LoadLevel clears it entirely.</summary>
-        public static void DontDestroyOnLoad(Object obj) { }
-
         // ---- Find ----------------------------------------------------------------------------------------
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
             foreach (GameObject go in EngineLoop.AllObjects())
             {
                 if (!go.activeInHierarchy) continue;
-                if (type == typeof(GameObject)) return go;
                 foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c)) return c;
+                    if (c is T t) return t;
             }
             return null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var list = new List<T>();
-            foreach (GameObject go in EngineLoop.AllObjects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                    if (c is T t) list.Add(t);
-            }
-            return list.ToArray();
         }
 
         // ---- Instantiate ---------------------------------------------------------------------------------
@@ -91,7 +66,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object
         {
             Transform src = TransformOf(original);
-            return CloneInto(original, null, src != null ? src.position : Vector3.zero, src != null ? src.rotation : Quaternion.identity, true);
+            return CloneInto(original, null, src.position, src.rotation, true);
         }
 
         /// <summary>As Unity: the clone keeps the original's local pose under the new parent.</summary>
@@ -100,43 +75,20 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
         {
             Transform src = TransformOf(original);
-            if (src == null) return CloneInto(original, null, Vector3.zero, Quaternion.identity, false);
             if (instantiateInWorldSpace)
                 return CloneInto(original, parent, src.position, src.rotation, true);
-            T clone = CloneInto(original, parent, Vector3.zero, Quaternion.identity, false);
-            Transform ct = TransformOf(clone);
-            ct.localPosition = src.localPosition;
-            ct.localRotation = src.localRotation;
-            ct.localScale = src.localScale;
-            return clone;
+            return CloneInto(original, parent, Vector3.zero, Quaternion.identity, false);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
             => CloneInto(original, null, position, rotation, true);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => CloneInto(original, parent, position, rotation, true);
-
-        static Transform TransformOf(Object o)
-        {
-            if (o is GameObject go) return go.transform;
-            if (o is Component c) return c.transform;
-            return null;
-        }
+        static Transform TransformOf(Object o) => ((GameObject)o).transform;
 
         static T CloneInto<T>(T original, Transform parent, Vector3 worldPos, Quaternion worldRot, bool setWorld) where T : Object
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcGo == null)
-            {
-                // An asset (sprite, clip ...): a shallow copy with the same name.
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<Object, Object>());
-                copy.objectName = original.objectName + "(Clone)";
-                return (T)copy;
-            }
-
+            GameObject srcGo = (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();
             GameObject root = CloneTree(srcGo, map);
             root.objectName = srcGo.objectName + "(Clone)";
@@ -145,7 +97,6 @@ namespace UnityEngine
                     CopyFields(sc, (Component)pair.Value, map);
 
             Transform rt = root.transform;
-            Vector3 scale = srcGo.transform.localScale;
             if (parent != null) rt.SetParentRaw(parent);
             if (setWorld)
             {
@@ -158,10 +109,9 @@ namespace UnityEngine
                 }
                 else rt.localScale = srcGo.transform.lossyScale;
             }
-            else rt.localScale = scale;
 
             EngineLoop.OnInstantiated(root);
-            return (T)(original is GameObject ? root : map[original]);
+            return (T)(Object)root;
         }
 
         static float Div(float a, float b) => b == 0 ? a : a / b;

@@ -15,15 +15,11 @@ namespace UnityEngine
 
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-        public Vector3 size => extents * 2f;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
 
         public bool Intersects(Bounds b) =>
             min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-
-        public bool Contains(Vector3 p) =>
-            p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 
         public float SqrDistance(Vector3 p)
         {
@@ -63,7 +59,7 @@ namespace UnityEngine
         }
 
         /// <summary>The Rigidbody on this object or a parent.</summary>
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        public Rigidbody attachedRigidbody => go.GetComponentInParent<Rigidbody>();
 
         internal bool IsLive => enabled && !destroyed && go != null && go.InScene && go.activeInHierarchy;
     }
@@ -76,81 +72,54 @@ namespace UnityEngine
         internal override Bounds LocalBox => new Bounds(center, size);
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-
-        internal override Bounds LocalBox => new Bounds(center, Vector3.one * radius * 2f);
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
-        public float height = 2f;
-        /// <summary>0 = X, 1 = Y, 2 = Z axis.</summary>
-        public int direction = 1;
 
+        /// <summary>Upright, 2 units high.</summary>
         internal override Bounds LocalBox
         {
             get
             {
-                float d = radius * 2f, l = Math.Max(height, d);
-                Vector3 size = direction == 0 ? new Vector3(l, d, d) : direction == 2 ? new Vector3(d, d, l) : new Vector3(d, l, d);
-                return new Bounds(center, size);
+                float d = radius * 2f, l = Math.Max(2f, d);
+                return new Bounds(center, new Vector3(d, l, d));
             }
         }
     }
 
     /// <summary>No mesh is kept: the collider is a unit box under the transform.</summary>
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-    }
+    public class MeshCollider : Collider { }
 
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Impulse = 1 }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeAll = 126
     }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public float mass = 1f;
-        public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-
+        /// <summary>An impulse, the only mode the game uses.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.deltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.deltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-            }
+            velocity += force / mass;
         }
-
-        public void MovePosition(Vector3 p) => position = p;
 
         internal void Integrate(float dt)
         {
             if (isKinematic) return;
-            if (useGravity) velocity += Physics.gravity * dt;
+            velocity += Physics.gravity * dt;
             Vector3 v = velocity;
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;

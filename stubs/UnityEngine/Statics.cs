@@ -11,27 +11,20 @@ namespace UnityEngine
         public const float FrameTime = 0.05f;
 
         internal static double timeValue;
-        static double unscaledValue;
 
         public static float timeScale = 1f;
         public static float deltaTime => FrameTime * timeScale;
         public static float unscaledDeltaTime => FrameTime;
         public static float time => (float)timeValue;
-        public static float unscaledTime => (float)unscaledValue;
-        public static float realtimeSinceStartup => (float)unscaledValue;
-        public static float timeSinceLevelLoad => (float)timeValue;
-        public static int frameCount => EngineLoop.FrameCount;
 
         internal static void Advance()
         {
             timeValue += deltaTime;
-            unscaledValue += FrameTime;
         }
 
         internal static void Reset()
         {
             timeValue = 0;
-            unscaledValue = 0;
             timeScale = 1f;
         }
     }
@@ -46,24 +39,18 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 
         /// <summary>Both bounds included.</summary>
-        public static float Range(float min, float max) => min + (max - min) * value;
-
-        /// <summary>0..1, both included.</summary>
-        public static float value => rng.Next(0, (1 << 24) + 1) / (float)(1 << 24);
+        public static float Range(float min, float max) => min + (max - min) * (rng.Next(0, (1 << 24) + 1) / (float)(1 << 24));
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
         public static bool isDebugBuild => EngineLoop.DebugBuild;
 
         public static void Log(object message) => Write(message, LogType.Log);
-        public static void Log(object message, Object context) => Write(message, LogType.Log);
         public static void LogWarning(object message) => Write(message, LogType.Warning);
-        public static void LogWarning(object message, Object context) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
-        public static void LogError(object message, Object context) => Write(message, LogType.Error);
         /// <summary>One line: the exception and the frame it was thrown in; the full stack goes to the log callback.</summary>
         public static void LogException(Exception exception)
         {
@@ -89,14 +76,12 @@ namespace UnityEngine
         internal static int loadedLevelValue;
 
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static SystemLanguage systemLanguage => EngineLoop.SystemLanguage;
         public static int loadedLevel => loadedLevelValue;
         /// <summary>The Assets folder (EngineLoop.AssetsPath).</summary>
         public static string dataPath => EngineLoop.AssetsPath;
         /// <summary>Where the game keeps its files; the host sets it (default: a folder "persistent" beside the binaries).</summary>
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "persistent");
-        public static string version => "1.0";
 
         /// <summary>Loads the level at the end of this frame (see EngineLoop.LoadSceneHandler).</summary>
         public static void LoadLevel(int index) => EngineLoop.pendingLevel = index;
@@ -119,11 +104,10 @@ namespace UnityEngine
         public static int vSyncCount = 1;
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor
     {
-        public static bool visible = true;
         /// <summary>The texture last set (nothing is drawn).</summary>
         public static Texture2D current;
 
@@ -134,16 +118,14 @@ namespace UnityEngine
     {
         public string text { get; internal set; } = "";
 
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
     }
 
     public static class Resources
     {
-        /// <summary>A TextAsset from EngineLoop.AssetsPath/Resources/&lt;path&gt;.txt; null when missing (or for other types).</summary>
+        /// <summary>A TextAsset from EngineLoop.AssetsPath/Resources/&lt;path&gt;.txt; null when missing.</summary>
         public static T Load<T>(string path) where T : Object
         {
-            if (typeof(T) != typeof(TextAsset) && typeof(T) != typeof(Object)) return null;
             string file = Path.Combine(EngineLoop.AssetsPath, "Resources", path + ".txt");
             if (!File.Exists(file)) return null;
             var asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
@@ -153,29 +135,20 @@ namespace UnityEngine
         public static void UnloadAsset(Object assetToUnload) { }
     }
 
-    public sealed class GUILayoutOption { }
-
     /// <summary>Immediate-mode GUI: labels are recorded in EngineLoop.GuiLabels, nothing is drawn.</summary>
     public static class GUILayout
     {
         public static void BeginArea(Rect screenRect) { }
         public static void EndArea() { }
-        public static void Label(string text, params GUILayoutOption[] options) => EngineLoop.GuiLabels.Add(text);
+        public static void Label(string text) => EngineLoop.GuiLabels.Add(text);
     }
 
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum SystemLanguage { English, French, German, Russian }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -183,11 +156,4 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
 }

@@ -47,10 +47,6 @@ namespace Selnotor.Harvest.GUI.MainMenu
         /// </summary>
         public void SelectProfile(int slot)
         {
-            if (GameManager.FlowManager.SaveGames[slot] == null)
-            {
-                return;
-            }
             GameManager.FlowManager.CurrentSaveGame = GameManager.FlowManager.SaveGames[slot];
             GameManager.FlowManager.Tutorial = false;
 
@@ -66,7 +62,6 @@ namespace Selnotor.Harvest.GUI.MainMenu
                 GameManager.BattleManager.PlayerCharacter.SetPosition(45, 39);
                 GameManager.BattleManager.PlayerCharacter.CenterCameraOnObject();
             }
-            GameManager.MusicMono.PlayThemeAfterFading(GameManager.MusicMono.BattleTheme, true);
         }
 
         string Summary(SaveGame saveGame)
