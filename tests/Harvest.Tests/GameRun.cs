@@ -73,6 +73,9 @@ namespace Harvest.Tests
 
 		public string File(string name) { return System.IO.File.ReadAllText(Path.Combine(this.Data, name)); }
 
+		/// <summary>The fields of a slot's line in Savegame.sav (slot 0 by default).</summary>
+		public string[] Slot(int slot = 0) { return this.File("Savegame.sav").Split('\n')[1 + slot].Trim().Split(','); }
+
 		public void Dispose()
 		{
 			Console.SetOut(this.console);

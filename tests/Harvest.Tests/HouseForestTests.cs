@@ -25,10 +25,6 @@ namespace Harvest.Tests
 			Player.CheckInteractables();
 		}
 
-		static string[] Slot(GameRun run)
-		{
-			return run.File("Savegame.sav").Split('\n')[1].Trim().Split(',');
-		}
 
 		/// <summary>What the farm holds, without what moves by itself (NPCs, animals' places, timers).</summary>
 		static List<string> Farm()
@@ -55,12 +51,12 @@ namespace Harvest.Tests
 				Assert.Equal(BattleManager.MapTypes.house, Save.CurrentMap);
 				Assert.Equal(new[] { 4, 2 }, new[] { Save.GridPositionX, Save.GridPositionY });
 				Assert.False(Player.Light.activeSelf);
-				Assert.Equal("house", Slot(run)[61]);
+				Assert.Equal("house", run.Slot()[61]);
 
 				run.Do("axis Vertical -1 3", "key Space");
 				Assert.Equal(BattleManager.MapTypes.main, Save.CurrentMap);
 				Assert.Equal(doorFront, new[] { Save.GridPositionX, Save.GridPositionY });
-				Assert.Equal("main", Slot(run)[61]);
+				Assert.Equal("main", run.Slot()[61]);
 			}
 		}
 
@@ -138,7 +134,7 @@ namespace Harvest.Tests
 				Stand(12, 42, GameManager.DirectionExtended.West);
 				run.Do("key Space");
 				Assert.Equal(BattleManager.MapTypes.forest, Save.CurrentMap);
-				Assert.Equal("forest", Slot(run)[61]);
+				Assert.Equal("forest", run.Slot()[61]);
 				Assert.Equal(new[] { 2, 2 }, new[] { Save.GridPositionX, Save.GridPositionY });
 				Assert.Equal(new[] { "bear", "wolf" }, GameManager.BattleManager.Enemies.Select(e => e.Identifier).OrderBy(n => n));
 
@@ -169,7 +165,7 @@ namespace Harvest.Tests
 				run.Do("key LeftControl");
 				Assert.True(Save.BeesRescued);
 				Assert.Contains("bees", Steamworks.SteamUserStats.Achievements);
-				Assert.Equal("True", Slot(run)[69]);
+				Assert.Equal("True", run.Slot()[69]);
 				run.Do("mouse 0");
 
 				// Back at the village exit, on the farm as it was left.
@@ -237,8 +233,8 @@ namespace Harvest.Tests
 				Assert.Null(Tile(13, 41).Interactable);
 				Assert.Equal(0, Tile(13, 41).MovementBlocked);
 				Assert.Equal(0, Tile(14, 41).MovementBlocked);
-				Assert.Equal("True", Slot(run)[27]);
-				Assert.Equal((250 + 3972).ToString(), Slot(run)[6]);
+				Assert.Equal("True", run.Slot()[27]);
+				Assert.Equal((250 + 3972).ToString(), run.Slot()[6]);
 				run.Do("frames 20", "axis Vertical -1 30");
 				Assert.True(Save.GridPositionY < 42);
 				Assert.DoesNotContain("bothBridges", Steamworks.SteamUserStats.Achievements);
@@ -304,7 +300,7 @@ namespace Harvest.Tests
 				Assert.Equal(GameManager.GameState.Playing, GameManager.CurrentGameState);
 				Assert.Equal(3, Save.Quests.Count);
 				Assert.Equal(GoogleDocRetriever.GetLocalizedText("370"), GameManager.GuiReference.BumbleCat.CatText.text);
-				Assert.Equal("True", Slot(run)[11]);
+				Assert.Equal("True", run.Slot()[11]);
 				Assert.Contains(",Mimi,", File.ReadAllLines(run.Data + Save.FolderName + "map.sav").First(l => l.StartsWith("A,cat,")));
 			}
 		}

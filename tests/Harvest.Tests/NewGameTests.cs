@@ -12,10 +12,6 @@ namespace Harvest.Tests
 	/// <summary>New game, intro, continue and the save files (issue 3).</summary>
 	public class NewGameTests
 	{
-		static string[] Slot(GameRun run, int slot)
-		{
-			return run.File("Savegame.sav").Split('\n')[slot + 1].Trim().Split(',');
-		}
 
 		static string FarmFile(GameRun run)
 		{
@@ -35,7 +31,7 @@ namespace Harvest.Tests
 				Assert.Same(game, GameManager.FlowManager.CurrentSaveGame);
 				Assert.False(game.Male);
 				Assert.Equal(1, game.ModelID);
-				string[] slot = Slot(run, 0);
+				string[] slot = run.Slot();
 				Assert.Equal(71, slot.Length);
 				Assert.Equal("Anna", slot[0]);
 				Assert.Equal(game.FolderName, slot[68]);
@@ -70,7 +66,7 @@ namespace Harvest.Tests
 				Assert.False(GameManager.GuiReference.Dialog.Main.activeSelf);
 				Assert.True(GameManager.GuiReference.BattleUI.Main.activeSelf);
 				Assert.False(GameManager.GuiReference.CinemaMode.activeSelf || GameManager.GuiReference.FadeIn.activeSelf || GameManager.GuiReference.FadeInOut.activeSelf);
-				Assert.Equal("house", Slot(run, 0)[61]);
+				Assert.Equal("house", run.Slot()[61]);
 				Assert.Contains(",19,43,", FarmFile(run).Split('\n').First(l => l.StartsWith("N,opa,")));
 			}
 		}
@@ -98,7 +94,7 @@ namespace Harvest.Tests
 				run.Do("click 11 0", "click 14 0");
 				Assert.Contains("window CharakterErstellung", run.Host.Screen());
 				run.Do("set GuiReference.CharakterErstellung.PlayerName.text Bea", "click 9 2");
-				Assert.Equal("Bea", Slot(run, 0)[0]);
+				Assert.Equal("Bea", run.Slot()[0]);
 			}
 		}
 
@@ -199,7 +195,7 @@ namespace Harvest.Tests
 				File.Delete(Path.Combine(run.Data, "Savegame.sav"));
 				run.Do("frames 600");
 				Assert.True(File.Exists(farm));
-				Assert.Equal(GameManager.FlowManager.CurrentSaveGame.PlayerName, Slot(run, 0)[0]);
+				Assert.Equal(GameManager.FlowManager.CurrentSaveGame.PlayerName, run.Slot()[0]);
 			}
 		}
 
@@ -214,7 +210,7 @@ namespace Harvest.Tests
 				SaveGame game = GameManager.FlowManager.CurrentSaveGame;
 				Assert.Equal(BattleManager.MapTypes.forest, game.CurrentMap);
 				Assert.Contains(",Rosa,", FarmFile(run));
-				Assert.Equal("forest", Slot(run, 0)[61]);
+				Assert.Equal("forest", run.Slot()[61]);
 				Assert.Equal(new[] { 2, 2 }, new[] { game.GridPositionX, game.GridPositionY });
 				Assert.Empty(bm.Animals);
 

@@ -15,11 +15,6 @@ namespace Harvest.Tests
 		static string Text(string id) { return GoogleDocRetriever.GetLocalizedText(id); }
 		static Animal First(Animal.AnimalTypes type) { return Bm.Animals.First(a => a.AnimalType == type); }
 
-		/// <summary>The first slot of Savegame.sav, split into its fields.</summary>
-		static string[] Slot(GameRun run)
-		{
-			return run.File("Savegame.sav").Split('\n')[1].Trim().Split(',');
-		}
 
 		/// <summary>
 		/// Waits until what the player did last no longer blocks walking, puts the player at (x,y) and turns it one
@@ -256,7 +251,7 @@ namespace Harvest.Tests
 				run.Do("click 16 9", "key Escape");
 				Assert.DoesNotContain("window Storage", run.Host.Screen());
 				Assert.Equal(GameManager.GameState.Playing, GameManager.CurrentGameState);
-				string[] slot = Slot(run);
+				string[] slot = run.Slot();
 				Assert.Equal("0", slot[49]);
 				Assert.Equal("2", slot[53]);
 				Assert.Equal("1", slot[58]);
@@ -322,7 +317,7 @@ namespace Harvest.Tests
 
 				run.Do("mouse 0");
 				Assert.True(Save.LoveInterestIntroduction);
-				Assert.Equal("True", Slot(run)[31]);
+				Assert.Equal("True", run.Slot()[31]);
 				run.Do("key Space");
 				Assert.Equal("Hello!", GameManager.GuiReference.Dialog.DialogText.text);
 				run.Do("key Escape");
@@ -363,8 +358,8 @@ namespace Harvest.Tests
 
 				Bm.AutoSave = 0f;
 				run.Do("frames 1");
-				Assert.Equal(ids[0], Slot(run)[40]);
-				Assert.Equal(ids.Count, Slot(run)[65].Split(';').Distinct().Count());
+				Assert.Equal(ids[0], run.Slot()[40]);
+				Assert.Equal(ids.Count, run.Slot()[65].Split(';').Distinct().Count());
 			}
 		}
 
@@ -401,7 +396,7 @@ namespace Harvest.Tests
 				Assert.Empty(Save.Quests);
 				Assert.Equal(gold + 35 + 40 + 20 + 100, Save.PlayerGold);
 				Assert.True(GameManager.GuiReference.BattleUI.QuestAreaHide.activeSelf);
-				Assert.Equal(string.Empty, Slot(run)[67]);
+				Assert.Equal(string.Empty, run.Slot()[67]);
 			}
 		}
 	}
