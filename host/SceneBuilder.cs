@@ -101,14 +101,15 @@ namespace Harvest.Host
 			Buttons(gui.PlayerEditorUI.Main, 23, 0);
 			Buttons(gui.PlayerEditorUI.Main, 24, 0);
 			Buttons(gui.EditorUI.Main, 2, 0, 1);
-			// The editors' lists: one SelectListTile entry per object the farm editor has a price for.
+			// The editors' lists: one SelectListTile entry per object the farm editor has a price for;
+			// the enemies are the level editor's alone.
 			Tiles(gui.PlayerEditorUI.Selection);
-			Tiles(gui.EditorUI.Main);
+			Tiles(gui.EditorUI.Main, "wolf", "bear");
 		}
 
-		static void Tiles(GameObject parent)
+		static void Tiles(GameObject parent, params string[] more)
 		{
-			foreach (string id in new FlowManager().EditorPrices.Keys)
+			foreach (string id in new FlowManager().EditorPrices.Keys.Concat(more))
 				Part(parent, "Tile_" + id).AddComponent<Selnotor.Heaven.General.SelectListTile>().Identifier = id;
 		}
 

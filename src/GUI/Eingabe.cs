@@ -46,20 +46,17 @@ namespace Selnotor.Harvest.GUI
         public void Hide()
         {
             this.Main.SetActive(false);
-            // Separators of the save files are left out; an empty input keeps the old name.
+            // Separators of the save files are left out.
             string newName = this.NameInput.text.Replace(",", string.Empty).Replace(";", string.Empty).Replace("_", string.Empty).Trim();
-            if (newName.Length > 0)
+            if (this.animal != null)
             {
-                if (this.animal != null)
-                {
-                    this.animal.Name = newName;
-                }
-                else if (this.id == 0)
-                {
-                    GameManager.BattleManager.Animals.First(a => a.AnimalType == Selnotor.Harvest.Game.Animal.AnimalTypes.Cat).Name = newName;
-                }
-                GameManager.SteamController.IncreaseStat("named", 1);
+                this.animal.Name = newName;
             }
+            else if (this.id == 0)
+            {
+                GameManager.BattleManager.Animals.First(a => a.AnimalType == Selnotor.Harvest.Game.Animal.AnimalTypes.Cat).Name = newName;
+            }
+            GameManager.SteamController.IncreaseStat("named", 1);
             this.animal = null;
 
             // The cat tutorial waits at step 10 until the cat has a name.

@@ -1,4 +1,5 @@
 using Selnotor.Harvest.Game;
+using Selnotor.Harvest.General;
 using Selnotor.Harvest.Management;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,8 +46,16 @@ namespace Selnotor.Harvest.GUI
         {
             if (GameManager.FlowManager.CurrentSaveGame.CheckItemInInventory(Item.ItemTypes.Holz, 1))
             {
-                GameManager.FlowManager.CurrentSaveGame.RemoveItemFromInventory(Item.ItemTypes.Holz, 1);
-                GameManager.FlowManager.CurrentSaveGame.GainItem(new Item(Item.ItemTypes.Holzscheit), true);
+                // As a harvest does: with no room for the firewood, the wood stays.
+                if (GameManager.FlowManager.CurrentSaveGame.CheckInventoryFull(Item.ItemTypes.Holzscheit))
+                {
+                    GameManager.GuiReference.BumbleCat.Show("sad", GoogleDocRetriever.GetLocalizedText("960"), 3f);
+                }
+                else
+                {
+                    GameManager.FlowManager.CurrentSaveGame.RemoveItemFromInventory(Item.ItemTypes.Holz, 1);
+                    GameManager.FlowManager.CurrentSaveGame.GainItem(new Item(Item.ItemTypes.Holzscheit), true);
+                }
             }
             this.CountCut();
         }

@@ -309,6 +309,7 @@ namespace Selnotor.Harvest.Game
 
             AutoSave = 300;
             this.TreesToReset.Clear();
+            GameManager.TutorialManager = new TutorialManager();
 
 
             // Spielfeld is square (Map_Size by Map_Size), so writing to [j, i] still covers every

@@ -467,6 +467,7 @@ namespace Selnotor.Harvest.Management
                 sg.UpdateBridges();
                 sg.UpdateBeehive();
                 bm.VillagerControl.Setup();
+                bm.VillagerControl.InitialSpawn();
                 GameManager.MusicMono.PlayThemeAfterFading(GameManager.MusicMono.BattleTheme, true);
             }
             else
@@ -577,8 +578,8 @@ namespace Selnotor.Harvest.Management
 
             float feed = Fl(f[7]);
             float water = Fl(f[8]);
-            // -1: fed and watered as LevelEditor.SetMapTile does outside the editor.
-            if (feed < 0)
+            // The templates' -1: fed and watered as LevelEditor.SetMapTile does outside the editor.
+            if (f[7] == "-1")
             {
                 feed = 0;
                 water = 0;

@@ -116,7 +116,6 @@ namespace Selnotor.Harvest.Management
             { "zeichentisch", 40 }, { "wassertrog", 25 }, { "laden", 100 }, { "lager", 60 }, { "generator", 80 },
             { "gluecksrad", 80 }, { "spawn", 10 }, { "strauchBeeren", 20 },
             { "playerHouse1", 300 }, { "laterne", 15 }, { "huehnerstall", 80 },
-            { "wolf", 0 }, { "bear", 0 },
             { "pig", 60 }, { "cow", 80 }, { "chicken", 30 },
             { "delete", 1 }
         };

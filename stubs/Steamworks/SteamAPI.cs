@@ -47,8 +47,6 @@ namespace Steamworks
             nextCall = 1;
             SteamUserStats.Stats.Clear();
             SteamUserStats.Achievements.Clear();
-            SteamUserStats.StoreCount = 0;
-            SteamFriends.Overlays.Clear();
             SteamMatchmaking.Lobbies.Clear();
         }
 

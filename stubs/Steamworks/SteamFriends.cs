@@ -1,7 +1,6 @@
 // Stand-in for the Steam client / Steamworks.NET binding: the local user's name and the overlay, which
 // only prints what it would show (no page is fetched).
 using System;
-using System.Collections.Generic;
 
 namespace Steamworks
 {
@@ -11,9 +10,6 @@ namespace Steamworks
         public static readonly CSteamID LocalUser = new CSteamID(1000001);
 
         const string PersonaName = "Player";
-
-        /// <summary>What the overlay was asked to show: "invite LOBBY" or a web address.</summary>
-        public static readonly List<string> Overlays = new List<string>();
 
         public static string GetPersonaName()
         {
@@ -28,13 +24,11 @@ namespace Steamworks
 
         public static void ActivateGameOverlayInviteDialog(CSteamID steamIDLobby)
         {
-            Overlays.Add("invite " + steamIDLobby);
             Console.WriteLine("Steam: overlay invite dialog for lobby " + steamIDLobby);
         }
 
         public static void ActivateGameOverlayToWebPage(string pchURL)
         {
-            Overlays.Add(pchURL);
             Console.WriteLine("Steam: overlay web page " + pchURL);
         }
     }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Steamworks
 {
-    public class SteamChatEntry
+    internal class SteamChatEntry
     {
         public CSteamID User;
         public EChatEntryType Type;
@@ -14,7 +14,7 @@ namespace Steamworks
         public string Text { get { return System.Text.Encoding.UTF8.GetString(Data); } }
     }
 
-    public class SteamLobby
+    internal class SteamLobby
     {
         public CSteamID Id;
         public readonly List<CSteamID> Members = new List<CSteamID>();
@@ -25,7 +25,7 @@ namespace Steamworks
     public static class SteamMatchmaking
     {
         /// <summary>Every lobby created since the last Reset, by id; a lobby stays after it is left.</summary>
-        public static readonly Dictionary<ulong, SteamLobby> Lobbies = new Dictionary<ulong, SteamLobby>();
+        internal static readonly Dictionary<ulong, SteamLobby> Lobbies = new Dictionary<ulong, SteamLobby>();
 
         const ulong FirstLobbyId = 2000001;
 

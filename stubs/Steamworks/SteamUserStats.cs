@@ -13,9 +13,6 @@ namespace Steamworks
         /// <summary>Names of the achievements set.</summary>
         public static readonly HashSet<string> Achievements = new HashSet<string>();
 
-        /// <summary>How often StoreStats was called.</summary>
-        public static int StoreCount;
-
         public static bool GetStat(string pchName, out int pData)
         {
             Stats.TryGetValue(pchName, out pData);
@@ -38,7 +35,6 @@ namespace Steamworks
 
         public static bool StoreStats()
         {
-            StoreCount++;
             return true;
         }
     }

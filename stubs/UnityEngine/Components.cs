@@ -44,14 +44,6 @@ namespace UnityEngine
             Transform t = transform;
             return t.position + t.right * ((s.x - Screen.width / 2f) / 100f) + t.up * ((s.y - Screen.height / 2f) / 100f) + t.forward * s.z;
         }
-
-        /// <summary>The inverse of ScreenToWorldPoint.</summary>
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Transform t = transform;
-            Vector3 d = w - t.position;
-            return new Vector3(Vector3.Dot(d, t.right) * 100f + Screen.width / 2f, Vector3.Dot(d, t.up) * 100f + Screen.height / 2f, Vector3.Dot(d, t.forward));
-        }
     }
 
     public class AudioSource : Behaviour
@@ -59,13 +51,10 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        [EngineState] bool playing;
 
-        public bool isPlaying => playing;
-
-        public void Play() => playing = clip != null;
-        public void Pause() => playing = false;
-        public void Stop() => playing = false;
+        public void Play() { }
+        public void Pause() { }
+        public void Stop() { }
 
         /// <summary>Fire-and-forget: nothing is played and no object is made.</summary>
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }

@@ -31,7 +31,6 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
 
-        public bool activeSelf => activeSelfValue;
 
         public bool activeInHierarchy
         {

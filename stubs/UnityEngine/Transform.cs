@@ -62,6 +62,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
         public Quaternion localRotation { get => localRotationValue; set => localRotationValue = value.Normalized(); }
+        public Vector3 localEulerAngles { get => localRotationValue.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
 
         public Vector3 eulerAngles => rotation.eulerAngles;

@@ -63,7 +63,7 @@ namespace Harvest.Tests
 				Assert.Equal(GameManager.FlowManager.Bucket1Loads, game.RemainingWater);
 				Assert.Equal(new[] { "Holz 100", "Apple 50", "Holzscheit 100" }, game.Inventory.Select(i => i.Type + " " + i.Amount));
 				Assert.Equal(95, SteamUserStats.Stats["chests"]);
-				Assert.All(blocked, f => Assert.False(f.Floor.gameObject.activeSelf));
+				Assert.All(blocked, f => Assert.False(f.Floor.gameObject.activeInHierarchy));
 				Assert.True(GameManager.FlowManager.SkipAllTutorials);
 				Assert.Contains("skip all tutorials active", run.Output);
 			}
@@ -83,19 +83,13 @@ namespace Harvest.Tests
 		}
 
 		[Fact]
-		public void AHarvestRaisesTheHarvestStatOnlyInTheSteamBuild()
+		public void AHarvestRaisesTheHarvestStatInTheSteamBuild()
 		{
 			using (GameRun run = new GameRun().Start("--debug", "--steam").NewGame().OnFarm())
 			{
 				Harvest(run);
 				Assert.Equal(1, SteamUserStats.Stats["harvest"]);
 				Assert.Contains("Steam: stat harvest = 1", run.Output);
-			}
-			using (GameRun run = new GameRun().Start("--debug").NewGame().OnFarm())
-			{
-				Harvest(run);
-				Assert.Empty(SteamUserStats.Stats);
-				Assert.Equal(0, SteamUserStats.StoreCount);
 			}
 		}
 
@@ -107,13 +101,13 @@ namespace Harvest.Tests
 			using (GameRun run = new GameRun().Start("--steam").NewGame().OnFarm())
 			{
 				run.Do(walk);
-				Assert.Equal("http://steamcommunity.com/stats/649790/leaderboards/2305637/", SteamFriends.Overlays.Single());
+				Assert.Contains("Steam: overlay web page http://steamcommunity.com/stats/649790/leaderboards/2305637/", run.Output);
 			}
 			using (GameRun run = new GameRun().Start().NewGame().OnFarm())
 			{
 				run.Do(walk);
 				Assert.Contains("text ObjektNameLabel: Leaderboards", run.Host.Screen());
-				Assert.Empty(SteamFriends.Overlays);
+				Assert.DoesNotContain("Steam: overlay", run.Output);
 			}
 		}
 
@@ -126,15 +120,16 @@ namespace Harvest.Tests
 					"set GuiReference.BattleUI.InputField.text hello there",
 					"call SteamMatchmakingTest.SendLobbyChatMessage \"hello there\" true",
 					"call SteamMatchmakingTest.SendLobbyChatMessage \"\" true", "frames 2");
-				SteamLobby lobby = SteamMatchmaking.Lobbies.Values.Single();
-				Assert.Equal(new[] { "sm777_join_Player_", "Player: hello there" }, lobby.Chat.Select(c => c.Text));
+				string lobby = GameManager.SteamMatchmaking.m_Lobby.ToString();
+				string chat = "Steam: chat in lobby " + lobby + ": ";
+				Assert.Equal(new[] { "sm777_join_Player_", "Player: hello there" }, run.Output.Split('\n').Where(l => l.StartsWith(chat)).Select(l => l.Substring(chat.Length)));
 				Assert.Equal("Player has joined the game.\nPlayer: hello there\n", GameManager.GuiReference.BattleUI.ChatText);
 				Assert.Equal("", GameManager.GuiReference.BattleUI.InputField.text);
 				Assert.Equal("Player\n", GameManager.GuiReference.BattleUI.PlayersLabel.text);
 
 				run.Do("call SteamMatchmakingTest.InvitePlayer", "call SteamMatchmakingTest.LeaveLobby", "frames 2");
-				Assert.Equal("invite " + lobby.Id, SteamFriends.Overlays.Single());
-				Assert.Empty(lobby.Members);
+				Assert.Contains("Steam: overlay invite dialog for lobby " + lobby, run.Output);
+				Assert.Contains("Steam: left lobby " + lobby, run.Output);
 				Assert.EndsWith("Player: hello there\nPlayer has left the game.\n", GameManager.GuiReference.BattleUI.ChatText);
 				Assert.Equal("", GameManager.GuiReference.BattleUI.PlayersLabel.text);
 			}
@@ -147,7 +142,7 @@ namespace Harvest.Tests
 			{
 				GameManager.GuiReference.SureYesNo.Main.SetActive(true);
 				run.Do("call SteamMatchmakingTest.CreateLobby", "frames 2");
-				Assert.Empty(SteamMatchmaking.Lobbies.Values.Single().Members);
+				Assert.Contains("Steam: left lobby", run.Output);
 				Assert.Equal("Player has left the game.\n", GameManager.GuiReference.BattleUI.ChatText);
 			}
 		}

@@ -75,7 +75,9 @@ namespace Harvest.Tests
 			{
 				Assert.Contains("text GoldLabel: 100", run.Host.Screen());
 				// A road tile (5 gold), turned once, on (25,33): world point (50,66).
-				run.Do("click 22", "tile path", "over 50 66", "frames 1", "mouse 1", "mouse 0");
+				run.Do("click 22", "tile wolf", "tile path", "over 50 66", "frames 1", "mouse 1", "mouse 0");
+				// Enemies are the level editor's alone.
+				Assert.Contains("tile wolf is not on screen", run.Output);
 				Floor road = GameManager.BattleManager.Spielfeld[25, 33].Floor;
 				Assert.Equal("path", road.Identifier);
 				Assert.Equal(GameManager.Direction.Left, road.FaceDirection);
@@ -135,6 +137,7 @@ namespace Harvest.Tests
 					run.Do("click 1 " + (int)GameManager.DevLevel.House, "frames 1");
 					Assert.Contains("window EditorUI", run.Host.Screen());
 					Assert.Equal(GameManager.GameScene.Editor, GameManager.CurrentGameScene);
+					Assert.Contains(run.Host.Screen(), l => l.StartsWith("tiles ") && l.EndsWith(" wolf bear"));
 
 					// A lantern, turned once, on tile (3,4): world point (6,8) with two units per tile.
 					run.Do("tile laterne", "over 6 8", "frames 1", "mouse 1", "mouse 0");

@@ -76,16 +76,6 @@ namespace Harvest.Tests
 				run.Do("axis \"Mouse ScrollWheel\" -1 10");
 				Assert.InRange(camera.position.y, 7f, 10f);
 				Assert.Equal(Position.x, camera.position.x, 3);
-
-				// Mouse control (options): holding button 0 walks towards the pointer, here to the right.
-				run.Do("key Escape", "click 27", "key Escape");
-				Assert.Equal(FlowManager.ControlTypes.mouse, GameManager.FlowManager.CurrentControlType);
-				Vector3 before = Position;
-				run.Do("pointer 1500 540", "mouse 0 20");
-				Assert.True(Position.x > before.x + 2f);
-				Assert.InRange(Position.z, before.z - 0.3f, before.z + 0.3f);
-				Assert.Equal(GameManager.DirectionExtended.East, Player.FaceDirection);
-				Assert.Equal(Position.x, camera.position.x, 3);
 			}
 		}
 
@@ -230,7 +220,11 @@ namespace Harvest.Tests
 				Assert.Equal(Text("410") + " -10 " + Text("160"), GameManager.GuiReference.MessageWindow.MessageText.text);
 				Assert.Equal(BattleManager.MapTypes.house, Save.CurrentMap);
 				Assert.Equal(new[] { 3, 3 }, new[] { Save.GridPositionX, Save.GridPositionY });
+				// The message stays until it is closed.
+				run.Do("frames 200");
+				Assert.True(GameManager.GuiReference.MessageWindow.Main.activeInHierarchy);
 				run.Do("click 7", "mouse 0");
+				Assert.False(GameManager.GuiReference.MessageWindow.Main.activeInHierarchy);
 
 				// With 50 gold or less it costs a flat 50, even into debt.
 				Save.PlayerGold = 30;
@@ -287,20 +281,12 @@ namespace Harvest.Tests
 		}
 
 		[Fact]
-		public void DawnStartsANewDayWithTheDrawnWeatherMailCarrierOpaTreesAndSave()
+		public void DawnStartsANewDayWithTheDrawnWeatherMailCarrierOpaAndSave()
 		{
 			using (GameRun run = Farm())
 			{
 				Interactable first = Sow(run, 21, 44);
 				Interactable second = Sow(run, 22, 44);
-
-				// A felled tree at (28,42).
-				Face(run, 27, 42, 1, 0);
-				Interactable tree = Player.CurrentTarget;
-				for (int i = 0; i < 30 && tree.Hits < 3; i++)
-					run.Do("key Space", "frames 25");
-				Assert.Equal(3, tree.Hits);
-				Assert.False(tree.gameObject.activeSelf);
 
 				Building lantern = GameManager.BattleManager.Buildings.First(b => b.Identifier == "laterne");
 				NPC opa = GameManager.BattleManager.NPCs.First(n => n.NPCType == NPC.NPCTypes.Opa);
@@ -310,13 +296,13 @@ namespace Harvest.Tests
 				run.Do("call GameManager.BattleManager.DayNightCycle.SetTime 0.332", "set GameManager.FlowManager.CurrentSaveGame.NextWeather Rain");
 				Assert.Equal(7, GameManager.BattleManager.DayNightCycle.GetHour());
 				Assert.False(GameManager.BattleManager.DayNightCycle.isDay);
-				Assert.True(lantern.Light.activeSelf);
+				Assert.True(lantern.Light.activeInHierarchy);
 				Assert.Equal(days, Save.DaysPassed);
 
 				run.Do("frames 40");
 				Assert.Equal(8, GameManager.BattleManager.DayNightCycle.GetHour());
 				Assert.True(GameManager.BattleManager.DayNightCycle.isDay);
-				Assert.False(lantern.Light.activeSelf);
+				Assert.False(lantern.Light.activeInHierarchy);
 				Assert.Equal(days + 1, Save.DaysPassed);
 				Assert.Equal(WeatherSystem.WeatherTypes.Rain, Save.CurrentWeather);
 				Assert.True(GameManager.GuiReference.Liquidum.RainEmit && GameManager.GuiReference.Liquidum.Emit);
@@ -327,8 +313,6 @@ namespace Harvest.Tests
 				NPC carrier = GameManager.BattleManager.Postboten[Save.LoveInterestIsMale ? 1 : 0];
 				Assert.Equal(NPC.Jobs.Zeitung, carrier.CurrentJob);
 				Assert.Equal(NPC.Jobs.OpaZurBank, opa.CurrentJob);
-				Assert.Equal(0, tree.Hits);
-				Assert.True(tree.gameObject.activeSelf);
 
 				string[] slot = run.File("Savegame.sav").Split('\n')[1].Split(',');
 				Assert.Equal((days + 1).ToString(), slot[9]);
@@ -347,13 +331,13 @@ namespace Harvest.Tests
 				GameManager.BattleManager.DayNightCycle.SetTime(0.2f);
 				GameManager.BattleManager.DayNightCycle.SetTime(0.5f);
 				Assert.Equal(days, Save.DaysPassed);
-				Assert.False(lantern.Light.activeSelf);
+				Assert.False(lantern.Light.activeInHierarchy);
 
 				// 18:59 is still day; at 19:00 the lamps go on and Opa walks home.
 				GameManager.BattleManager.DayNightCycle.SetTime(0.79f);
 				run.Do("frames 60");
 				Assert.Equal(19, GameManager.BattleManager.DayNightCycle.GetHour());
-				Assert.True(lantern.Light.activeSelf);
+				Assert.True(lantern.Light.activeInHierarchy);
 				Assert.Equal(NPC.Jobs.OpaNachHause, opa.CurrentJob);
 
 				// Midnight only wraps the time.
@@ -375,7 +359,7 @@ namespace Harvest.Tests
 		}
 
 		[Fact]
-		public void HintHidesAfterItsTimeMessageStaysUntilClosedAndGainsPopUpOneAtATime()
+		public void HintHidesAfterItsTimeAndGainsPopUpOneAtATime()
 		{
 			using (GameRun run = Farm())
 			{
@@ -387,12 +371,6 @@ namespace Harvest.Tests
 				Assert.True(GameManager.GuiReference.BumbleCat.Main.activeInHierarchy);
 				run.Do("frames 5");
 				Assert.False(GameManager.GuiReference.BumbleCat.Main.activeInHierarchy);
-
-				Save.Hunger = 0.001f;
-				run.Do("frames 200");
-				Assert.True(GameManager.GuiReference.MessageWindow.Main.activeInHierarchy);
-				run.Do("click 7");
-				Assert.False(GameManager.GuiReference.MessageWindow.Main.activeInHierarchy);
 
 				// The first wood fills a slot; each further one pops up "+ Wood", one every 1.5 seconds.
 				int shown = Popups().Length;

@@ -50,7 +50,7 @@ namespace Harvest.Tests
 				run.Do("axis Vertical 1 2", "key Space");
 				Assert.Equal(BattleManager.MapTypes.house, Save.CurrentMap);
 				Assert.Equal(new[] { 4, 2 }, new[] { Save.GridPositionX, Save.GridPositionY });
-				Assert.False(Player.Light.activeSelf);
+				Assert.False(Player.Light.activeInHierarchy);
 				Assert.Equal("house", run.Slot()[61]);
 
 				run.Do("axis Vertical -1 3", "key Space");
@@ -88,11 +88,18 @@ namespace Harvest.Tests
 				Assert.Equal(90f, wing1.rotation.eulerAngles.y, 1);
 				Assert.Equal(90f, wing2.rotation.eulerAngles.y, 1);
 				Assert.Equal(0, Tile(43, 32).MovementBlocked);
+				run.Do("axis Horizontal 1 30");
+				Assert.Equal(44, Save.GridPositionX);
+				Stand(42, 32, GameManager.DirectionExtended.East);
 				run.Do("key Space", "frames 50");
 				Assert.False(graveyard.Opened);
 				Assert.Equal(0f, wing1.rotation.eulerAngles.y, 1);
 				Assert.Equal(180f, wing2.rotation.eulerAngles.y, 1);
 				Assert.Equal(1, Tile(43, 32).MovementBlocked);
+				// Closed, its wings stop the player.
+				run.Do("axis Horizontal 1 30");
+				Assert.Equal(43, Save.GridPositionX);
+				Assert.True(Player.gameObject.transform.position.x < 86f);
 			}
 		}
 
@@ -175,7 +182,7 @@ namespace Harvest.Tests
 				Assert.Equal(new[] { 45, 39 }, new[] { Save.GridPositionX, Save.GridPositionY });
 				Assert.Empty(GameManager.BattleManager.Enemies);
 				Assert.Equal(farm, Farm());
-				Assert.True(GameManager.GuiReference.Bienenstock.activeSelf);
+				Assert.True(GameManager.GuiReference.Bienenstock.activeInHierarchy);
 			}
 		}
 
@@ -228,8 +235,8 @@ namespace Harvest.Tests
 				run.Do("key Space", "click 14 0");
 				Assert.True(Save.RepairedBridgeTop);
 				Assert.Equal(250, Save.PlayerGold);
-				Assert.True(GameManager.GuiReference.BridgeTopComplete.activeSelf);
-				Assert.False(GameManager.GuiReference.BridgeTopDamaged.activeSelf);
+				Assert.True(GameManager.GuiReference.BridgeTopComplete.activeInHierarchy);
+				Assert.False(GameManager.GuiReference.BridgeTopDamaged.activeInHierarchy);
 				Assert.Null(Tile(13, 41).Interactable);
 				Assert.Equal(0, Tile(13, 41).MovementBlocked);
 				Assert.Equal(0, Tile(14, 41).MovementBlocked);
@@ -274,9 +281,11 @@ namespace Harvest.Tests
 		{
 			using (GameRun run = new GameRun().NewGame())
 			{
+				// Back to the menu and into the same profile: the lesson does not inherit the intro's state.
+				run.Do("key Escape", "click 5 4", "click 4", "click 12 0");
 				run.Do("axis Horizontal 1 15", "axis Vertical -1 30", "key Space");
 				Assert.Equal(2, GameManager.TutorialManager.ID);
-				Assert.True(GameManager.GuiReference.CatInTree.activeSelf);
+				Assert.True(GameManager.GuiReference.CatInTree.activeInHierarchy);
 				Assert.Equal(GameManager.GameState.Pause, GameManager.CurrentGameState);
 
 				for (int i = 0; i < 12 && GameManager.TutorialManager.Step < 10; i++)

@@ -46,7 +46,7 @@ namespace Harvest.Tests
 			FishingAuswurf bar = GameManager.GuiReference.FishingAuswurf;
 			Until(run, () => bar.Marker.value > 0.5f && bar.Marker.value < 0.545f, 200);
 			run.Do("mouse 0");
-			Until(run, () => !bar.Main.activeSelf, 40);
+			Until(run, () => !bar.Main.activeInHierarchy, 40);
 		}
 
 		/// <summary>Clicks when the float bobs hard (a bite).</summary>
@@ -157,7 +157,7 @@ namespace Harvest.Tests
 					run.Do("key Space", "frames 22");
 				Assert.Equal(3, Count(Item.ItemTypes.Holz));
 				Assert.InRange(Count(Item.ItemTypes.Apple), 0, 3);
-				Assert.False(tree.gameObject.activeSelf);
+				Assert.False(tree.gameObject.activeInHierarchy);
 				Assert.NotNull(tree.gameObjectAlternative);
 				Assert.Equal(1, Steamworks.SteamUserStats.Stats["trees"]);
 
@@ -166,7 +166,7 @@ namespace Harvest.Tests
 
 				GameManager.BattleManager.NewDayBegins();
 				run.Do("frames 1");
-				Assert.True(tree.gameObject.activeSelf);
+				Assert.True(tree.gameObject.activeInHierarchy);
 				Assert.True(tree.gameObjectAlternative == null);
 				Assert.Equal(0, tree.Hits);
 			}
@@ -178,20 +178,34 @@ namespace Harvest.Tests
 			using (GameRun run = new GameRun().NewGame().OnFarm())
 			{
 				Game.GainItemStartUp(new Item(Item.ItemTypes.Holz), 3);
+				Game.GainItemStartUp(new Item(Item.ItemTypes.Apple), 1);
+				Game.GainItemStartUp(new Item(Item.ItemTypes.Fish), 1);
 				Stand(run, 13, 42, "axis Vertical 1 1");
 				run.Do("key Space");
 				Assert.Equal(PlayerCharacter.PlayerStatus.lumberjack, Player.CurrentStatus);
 				Assert.Contains("window WoodCutting", run.Host.Screen());
 				Camera camera = GameManager.GuiReference.WoodcuttingCamera;
-				Assert.True(camera.gameObject.activeSelf);
+				Assert.True(camera.gameObject.activeInHierarchy);
 
-				// A log on its way up; a fast upward swipe (250 pixels a frame) through it.
+				// A log on its way up; a fast upward swipe (250 pixels a frame) through it, where the camera shows it
+				// (100 pixels a unit around the screen's middle).
 				GameObject log = null;
-				Until(run, () => (log = EngineLoop.AllObjects().FirstOrDefault(o => o.GetComponent<Wood>() != null && !o.GetComponent<Wood>().isApple && o.transform.position.y > -53f)) != null, 100);
-				Vector3 at = camera.WorldToScreenPoint(log.transform.position);
-				run.Do(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {0} {2} 4", at.x, at.y - 400, at.y + 600));
+				void Swipe()
+				{
+					Until(run, () => (log = EngineLoop.AllObjects().FirstOrDefault(o => o.GetComponent<Wood>() != null && !o.GetComponent<Wood>().isApple && o.transform.position.y > -53f)) != null, 100);
+					Vector3 at = (log.transform.position - camera.transform.position) * 100f + new Vector3(960f, 540f, 0f);
+					run.Do(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {0} {2} 4", at.x, at.y - 400, at.y + 600));
+					Assert.True(log == null);
+				}
+				// With no slot free for the firewood, the wood stays.
+				Swipe();
+				Assert.Equal(3, Count(Item.ItemTypes.Holz));
+				Assert.Equal(0, Count(Item.ItemTypes.Holzscheit));
+				Assert.Contains(Cat(960), run.Host.Screen());
+
 				// Each cut log (this one and any other the swipe met) turns one Holz into a Holzscheit.
-				Assert.True(log == null);
+				Game.RemoveItemFromInventory(Item.ItemTypes.Fish, 1);
+				Swipe();
 				Assert.InRange(Count(Item.ItemTypes.Holzscheit), 1, 3);
 				Assert.Equal(3, Count(Item.ItemTypes.Holz) + Count(Item.ItemTypes.Holzscheit));
 
@@ -199,7 +213,7 @@ namespace Harvest.Tests
 				run.Do("click 13");
 				Assert.Equal(PlayerCharacter.PlayerStatus.normal, Player.CurrentStatus);
 				Assert.DoesNotContain("window WoodCutting", run.Host.Screen());
-				Assert.False(camera.gameObject.activeSelf);
+				Assert.False(camera.gameObject.activeInHierarchy);
 				Assert.True(File.Exists(Path.Combine(run.Data, "Savegame.sav")));
 
 				run.Do("frames 25", "key Space", "frames 5", "key Escape");
@@ -219,7 +233,7 @@ namespace Harvest.Tests
 			int zone = 0;
 			for (int i = 0; i < 400 && Player.CurrentStatus == PlayerCharacter.PlayerStatus.generator; i++)
 			{
-				if (!dial.MouseButton.gameObject.activeSelf)
+				if (!dial.MouseButton.gameObject.activeInHierarchy)
 				{
 					run.Do("frames 1");
 					continue;
@@ -263,7 +277,7 @@ namespace Harvest.Tests
 			{
 				Game.Quests = new List<Quest> { new Quest(1, QuestSystem.QuestTypes.Generator) };
 				Generator(run, 0);
-				int zones = GameManager.GuiReference.Generator.Lights.Count(l => l.gameObject.activeSelf);
+				int zones = GameManager.GuiReference.Generator.Lights.Count(l => l.gameObject.activeInHierarchy);
 				Assert.Same(GameManager.PrefabManager.GeneratorRed, GameManager.GuiReference.Generator.Lights[0].sprite);
 				Assert.Equal(GameManager.FlowManager.Generator1MaxEnergy * (zones - 1) / zones, Game.RemainingEnergy);
 				Assert.Equal(1, Game.Quests.Single().remaining);

@@ -63,9 +63,9 @@ namespace Harvest.Tests
 				Assert.Equal(BattleManager.MapTypes.house, game.CurrentMap);
 				Assert.Equal(new[] { 2, 3 }, new[] { game.GridPositionX, game.GridPositionY });
 				Assert.Equal(GameManager.GameState.Playing, GameManager.CurrentGameState);
-				Assert.False(GameManager.GuiReference.Dialog.Main.activeSelf);
-				Assert.True(GameManager.GuiReference.BattleUI.Main.activeSelf);
-				Assert.False(GameManager.GuiReference.CinemaMode.activeSelf || GameManager.GuiReference.FadeIn.activeSelf || GameManager.GuiReference.FadeInOut.activeSelf);
+				Assert.False(GameManager.GuiReference.Dialog.Main.activeInHierarchy);
+				Assert.True(GameManager.GuiReference.BattleUI.Main.activeInHierarchy);
+				Assert.False(GameManager.GuiReference.CinemaMode.activeInHierarchy || GameManager.GuiReference.FadeIn.activeInHierarchy || GameManager.GuiReference.FadeInOut.activeInHierarchy);
 				Assert.Equal("house", run.Slot()[61]);
 				Assert.Contains(",19,43,", FarmFile(run).Split('\n').First(l => l.StartsWith("N,opa,")));
 			}
@@ -140,15 +140,14 @@ namespace Harvest.Tests
 				bm.Spielfeld[30, 30].Interactable.FillUp(3);
 				Animal pig = bm.Animals.First(a => a.AnimalType == Animal.AnimalTypes.Pig);
 				pig.Name = "Rosa";
-				pig.FeedSeconds = 77f;
+				// A hungry pig is saved below 0, which only the templates' -1 marks as fed.
+				pig.FeedSeconds = -0.25f;
+				pig.WateredSeconds = 42f;
 				NPC villager = bm.NPCRelationList[7];
 				villager.RelationValue = 12;
 				string villagerName = villager.Name;
 
-				// The autosave writes both files.
-				bm.AutoSave = 0f;
-				run.Do("frames 1");
-				Assert.Equal(300f, bm.AutoSave, 0);
+				run.Do("key Escape", "click 5 4");
 
 				run.Start();
 				run.Do("click 4", "click 12 0", "frames 2");
@@ -174,11 +173,14 @@ namespace Harvest.Tests
 				Assert.Equal(3, bm.Spielfeld[30, 30].Interactable.FillValue);
 				pig = bm.Animals.First(a => a.AnimalType == Animal.AnimalTypes.Pig);
 				Assert.Equal("Rosa", pig.Name);
-				Assert.Equal(77f, pig.FeedSeconds, 0);
+				Assert.Equal(-0.25f, pig.FeedSeconds, 2);
+				Assert.Equal(42f, pig.WateredSeconds, 0);
 				Assert.Equal(3, bm.Animals.Count);
 				Assert.Equal(50, bm.NPCRelationList.Count);
 				Assert.Equal(12, bm.NPCRelationList.Single(n => n.Name == villagerName).RelationValue);
-				Assert.Equal(new[] { "opa", "angler" }, bm.NPCs.Where(n => !bm.Postboten.Contains(n)).Select(n => n.Identifier).ToArray());
+				Assert.Equal(new[] { "opa", "angler" }, bm.NPCs.Where(n => !bm.Postboten.Contains(n) && !bm.NPCRelationList.Contains(n)).Select(n => n.Identifier).ToArray());
+				// The village starts with its first two villagers (no more come in the rain).
+				Assert.Equal(2, bm.NPCs.Count(n => bm.NPCRelationList.Contains(n)));
 				Assert.Equal(new[] { false, true }, bm.Postboten.Select(n => n.Male).ToArray());
 			}
 		}

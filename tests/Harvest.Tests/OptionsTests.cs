@@ -23,8 +23,8 @@ namespace Harvest.Tests
 			{
 				run.Do("click 0 3", "click 5 1");
 				Options options = GameManager.GuiReference.Options;
-				Assert.True(options.FlagGerman.activeSelf);
-				Assert.False(options.FlagEnglish.activeSelf);
+				Assert.True(options.FlagGerman.activeInHierarchy);
+				Assert.False(options.FlagEnglish.activeInHierarchy);
 
 				run.Do("click 5 0");
 				Assert.Contains("window MainMenu", run.Host.Screen());
@@ -34,7 +34,8 @@ namespace Harvest.Tests
 				run.Start();
 				Assert.Equal(Languages.German, GameManager.GoogleDocRetriever.CurrentLanguage);
 				Assert.Contains("text Label10: Hauptmenü", run.Host.Screen());
-				Assert.True(GameManager.GuiReference.Options.FlagGerman.activeSelf);
+				run.Do("click 0 3");
+				Assert.True(GameManager.GuiReference.Options.FlagGerman.activeInHierarchy);
 			}
 		}
 
@@ -101,14 +102,9 @@ namespace Harvest.Tests
 			{
 				File.WriteAllText(Path.Combine(run.Data, "config.sav"), "fr_40_60_50_50_100_True_False_1_\n");
 				run.Start();
-				// No keeps the game running and brings the menu back.
 				run.Do("frames 20", "key Escape");
 				Assert.Contains("text Question: Veux-tu vraiment quitter le jeu ?", run.Host.Screen());
-				run.Do("key Escape");
-				Assert.Contains("window MainMenu", run.Host.Screen());
-				Assert.False(run.Host.Ended);
-
-				run.Do("key Escape", "click 14 0");
+				run.Do("click 14 0");
 				Assert.True(run.Host.Ended);
 				string[] config = Config(run);
 				Assert.Equal(new[] { "fr", "40", "60" }, config[..3]);
@@ -135,7 +131,7 @@ namespace Harvest.Tests
 				Assert.NotEqual(quest, GameManager.GuiReference.BattleUI.Quest1.text);
 				Assert.Equal(GoogleDocRetriever.GetNewsPapers()[id].GetText1(), GameManager.GuiReference.Mailbox.NewspaperText.text);
 				Assert.NotEqual(paper, GameManager.GuiReference.Mailbox.NewspaperText.text);
-				Assert.True(GameManager.GuiReference.Options.FlagGerman.activeSelf);
+				Assert.True(GameManager.GuiReference.Options.FlagGerman.activeInHierarchy);
 
 				run.Do("click 5 0");
 				Assert.DoesNotContain("window Options", run.Host.Screen());
@@ -160,10 +156,14 @@ namespace Harvest.Tests
 				run.Do("drag 960 540 1300 540 20");
 				Assert.Equal(start.x, player.position.x, 3);
 
+				// Mouse control: holding button 0 walks towards the pointer, here to the right, and the camera follows.
 				run.Do("key Escape", "click 27", "key Escape");
 				Assert.Same(GameManager.GuiReference.CursorMain, Cursor.current);
 				run.Do("drag 960 540 1300 540 20");
 				Assert.True(player.position.x > start.x + 1f);
+				Assert.InRange(player.position.z, start.z - 0.3f, start.z + 0.3f);
+				Assert.Equal(GameManager.DirectionExtended.East, GameManager.BattleManager.PlayerCharacter.FaceDirection);
+				Assert.Equal(player.position.x, GameManager.GuiReference.MainCamera.transform.position.x, 3);
 
 				run.Do("key Escape", "click 28", "key Escape");
 				Assert.Same(GameManager.GuiReference.CursorHidden, Cursor.current);

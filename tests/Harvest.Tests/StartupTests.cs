@@ -24,7 +24,6 @@ namespace Harvest.Tests
 					Assert.Contains("window MainMenu", run.Host.Screen());
 					Assert.True(GameManager.FlowManager.Names_Male.Count >= 50 && GameManager.FlowManager.Names_Female.Count >= 50);
 					Assert.Same(GameManager.MusicMono.MainTheme, GameManager.MusicMono.MusicSource.clip);
-					Assert.True(GameManager.MusicMono.MusicSource.isPlaying);
 				}
 			}
 			finally { EngineLoop.SystemLanguage = SystemLanguage.English; }

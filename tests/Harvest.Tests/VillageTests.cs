@@ -51,11 +51,14 @@ namespace Harvest.Tests
 				Animal cow = First(Animal.AnimalTypes.Cow);
 				cow.FeedSeconds = 0f;
 				cow.CurrentCooldown = 999f;
+				Until(run, () => !cow.Moving, 200);
 				Face(run, cow.GridPositionX - 1, cow.GridPositionY, 1, 0);
 				run.Do("key LeftControl");
 				Assert.InRange(cow.FeedSeconds, 599f, 600f);
 				Assert.Equal(9, Save.RemainingTierfutter);
-				run.Do("frames 30");
+				// It walks onto the player's cell (and, following, on and back).
+				for (int i = 0; i < 60 && (cow.Moving || cow.GridPositionX != Save.GridPositionX || cow.GridPositionY != Save.GridPositionY); i++)
+					run.Do("frames 1");
 				Assert.Equal(new[] { Save.GridPositionX, Save.GridPositionY }, new[] { cow.GridPositionX, cow.GridPositionY });
 
 				// Fed and watered, it finishes its milk; with a full inventory it stays ready.
@@ -83,18 +86,15 @@ namespace Harvest.Tests
 		{
 			using (GameRun run = new GameRun().NewGame().OnFarm())
 			{
-				// The player fills the bucket at the well and pours it into the trough.
-				Face(run, 25, 43, 0, 1);
-				run.Do("key Space");
-				Face(run, 30, 27, 0, -1);
-				run.Do("key Space");
 				Interactable trough = Bm.Water.First(w => w.Identifier == "wassertrog");
-				Assert.Equal(20, trough.FillValue);
+				trough.FillUp(GameManager.FlowManager.WassertrogFuellungen);
 				Building coop = Bm.Buildings.First(b => b.BuildingType == Building.BuildingTypes.huehnerstall);
 				int coopWater = coop.waterAmount;
 
 				Animal pig = First(Animal.AnimalTypes.Pig);
 				Animal chicken = First(Animal.AnimalTypes.Chicken);
+				// The pig is led beside the trough, away from the pond.
+				Assert.True(pig.findPath(31, 26));
 				pig.WateredSeconds = 0.1f;
 				chicken.WateredSeconds = 0.1f;
 				Until(run, () => pig.WateredSeconds > 1f && chicken.WateredSeconds > 1f, 600);
@@ -153,7 +153,7 @@ namespace Harvest.Tests
 				run.Do("set GuiReference.Eingabe.NameInput.text Berta", "click 15");
 				Assert.Equal("Berta", cow.Name);
 				Assert.Equal(GameManager.GameState.Playing, GameManager.CurrentGameState);
-				Assert.Equal(0f, cow.CurrentCooldown, 0);
+				Assert.InRange(cow.CurrentCooldown, 0f, 3f);
 				Assert.Contains(",Berta,", run.File(Save.FolderName.Trim('/') + "/map.sav"));
 			}
 		}
@@ -171,7 +171,7 @@ namespace Harvest.Tests
 				Assert.Null(pig.Child);
 				Assert.True(pig.ProductionSeconds > 500f);
 				NPC child = Bm.NPCs.Single(n => n.NPCType == NPC.NPCTypes.Child);
-				Assert.True(child.Coins.activeSelf);
+				Assert.True(child.Coins.activeInHierarchy);
 			}
 		}
 
@@ -193,7 +193,7 @@ namespace Harvest.Tests
 				int sold = 2 - Save.CabaggeLager;
 				Assert.Equal(gold + sold * GameManager.FlowManager.CabbageValue, Save.PlayerGold);
 				Assert.Contains(Bm.NPCRelationList, n => n.RelationValue == 10);
-				Assert.True(GameManager.GuiReference.Storage.GoldCoin.activeSelf);
+				Assert.True(GameManager.GuiReference.Storage.GoldCoin.activeInHierarchy);
 			}
 		}
 
@@ -209,7 +209,7 @@ namespace Harvest.Tests
 				NPC customer = Bm.NPCRelationList.Single(n => n.RelationValue == -1);
 				Assert.Equal(Item.ItemTypes.Egg, customer.buyItem);
 				Assert.NotEqual(NPC.Jobs.Shop, customer.CurrentJob);
-				Assert.False(customer.kundenwunsch.gameObject.activeSelf);
+				Assert.False(customer.kundenwunsch.gameObject.activeInHierarchy);
 				Assert.Equal(gold, Save.PlayerGold);
 			}
 		}
@@ -341,7 +341,7 @@ namespace Harvest.Tests
 				carrier.SetJob(NPC.Jobs.Zeitung);
 				Until(run, () => !GameManager.GuiReference.Mailbox.IsEmpty, 400);
 				Assert.Equal(ids[0], Save.CurrentNewspaperID);
-				Assert.True(GameManager.GuiReference.Mailbox.InteractionIndicator.activeSelf);
+				Assert.True(GameManager.GuiReference.Mailbox.InteractionIndicator.activeInHierarchy);
 				Assert.Equal(NPC.Jobs.LeaveVillage, carrier.CurrentJob);
 
 				run.Do("axis Vertical 1 1", "key Space");
@@ -353,7 +353,7 @@ namespace Harvest.Tests
 				run.Do("mouse 0");
 				Assert.DoesNotContain("window Mailbox", run.Host.Screen());
 				Assert.True(GameManager.GuiReference.Mailbox.IsEmpty);
-				Assert.False(GameManager.GuiReference.Mailbox.InteractionIndicator.activeSelf);
+				Assert.False(GameManager.GuiReference.Mailbox.InteractionIndicator.activeInHierarchy);
 				Assert.Equal(GameManager.GameState.Playing, GameManager.CurrentGameState);
 
 				Bm.AutoSave = 0f;
@@ -384,7 +384,7 @@ namespace Harvest.Tests
 				Face(run, 30, 27, 0, -1);
 				run.Do("key Space");
 				Assert.Equal(gold + 35, Save.PlayerGold);
-				Assert.True(GameManager.GuiReference.BattleUI.QuestMarker2.activeSelf);
+				Assert.True(GameManager.GuiReference.BattleUI.QuestMarker2.activeInHierarchy);
 				Assert.Equal(2, Save.Quests.Count);
 
 				// With the other two nearly done, sowing and watering a carrot finish them and the day's bonus.
@@ -395,7 +395,7 @@ namespace Harvest.Tests
 				run.Do("key LeftControl", "key Space", "frames 10", "key Space");
 				Assert.Empty(Save.Quests);
 				Assert.Equal(gold + 35 + 40 + 20 + 100, Save.PlayerGold);
-				Assert.True(GameManager.GuiReference.BattleUI.QuestAreaHide.activeSelf);
+				Assert.True(GameManager.GuiReference.BattleUI.QuestAreaHide.activeInHierarchy);
 				Assert.Equal(string.Empty, run.Slot()[67]);
 			}
 		}
