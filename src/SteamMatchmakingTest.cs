@@ -190,6 +190,7 @@ public class SteamMatchmakingTest : MonoBehaviour {
 
 	private void OnLobbyCreated(Steamworks.LobbyCreated_t pCallback, bool bIOFailure) {
 		Debug.Log("[" + Steamworks.LobbyCreated_t.k_iCallback + " - LobbyCreated] - " + pCallback.m_eResult + " -- " + pCallback.m_ulSteamIDLobby);
+		if (bIOFailure || pCallback.m_eResult != Steamworks.EResult.k_EResultOK) { return; }
 		m_Lobby = new Steamworks.CSteamID(pCallback.m_ulSteamIDLobby);
 	}
 

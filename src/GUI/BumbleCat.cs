@@ -50,8 +50,8 @@ namespace Selnotor.Harvest.GUI
             {
                 return;
             }
-            // deltaTime is scaled, so dividing by the time scale gives real seconds.
-            this.hideIn -= Time.deltaTime / Time.timeScale;
+            // Real seconds, so the message also hides while the game is slowed or paused.
+            this.hideIn -= Time.unscaledDeltaTime;
             if (this.hideIn < 0f)
             {
                 this.Main.SetActive(false);

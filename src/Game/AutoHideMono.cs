@@ -8,9 +8,8 @@ namespace Selnotor.Harvest.Game
 
     public void Update()
     {
-      // Dividing by timeScale counts real seconds, so a popup still hides while the game is
-      // slowed; a timeScale of zero makes this divide by zero.
-      this.HideIn -= Time.deltaTime / Time.timeScale;
+      // Real seconds, so a popup still hides while the game is slowed or paused.
+      this.HideIn -= Time.unscaledDeltaTime;
       if ((double) this.HideIn >= 0.0)
       {
           return;

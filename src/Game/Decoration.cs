@@ -251,7 +251,7 @@ namespace Selnotor.Harvest.Game
                     // Changing the identifier to zaunecke keeps the piece counted as fence by its
                     // neighbours, which accept both names.
                     this.Identifier = "zaunecke";
-                    returnObject = (GameObject)GameObject.Instantiate(Management.GameManager.PrefabManager.ZaunEcke, Management.GameManager.GuiReference.FloorParent, true);
+                    returnObject = (GameObject)GameObject.Instantiate(Management.GameManager.PrefabManager.ZaunEcke, Management.GameManager.GuiReference.DecorationParent, true);
                     FaceDirection = Management.GameManager.Direction.Left;
                     break;
 
@@ -259,19 +259,19 @@ namespace Selnotor.Harvest.Game
                     
                     
                     this.Identifier = "zaunecke";
-                    returnObject = (GameObject)GameObject.Instantiate(Management.GameManager.PrefabManager.ZaunEcke, Management.GameManager.GuiReference.FloorParent, true);
+                    returnObject = (GameObject)GameObject.Instantiate(Management.GameManager.PrefabManager.ZaunEcke, Management.GameManager.GuiReference.DecorationParent, true);
                     FaceDirection = Management.GameManager.Direction.Up;
                     break;
 
                 case 12:
                     this.Identifier = "zaunecke";
-                    returnObject = (GameObject)GameObject.Instantiate(Management.GameManager.PrefabManager.ZaunEcke, Management.GameManager.GuiReference.FloorParent, true);
+                    returnObject = (GameObject)GameObject.Instantiate(Management.GameManager.PrefabManager.ZaunEcke, Management.GameManager.GuiReference.DecorationParent, true);
                     FaceDirection = Management.GameManager.Direction.Right;
                     break;
 
                 case 10:
                     this.Identifier = "zaunecke";
-                    returnObject = (GameObject)GameObject.Instantiate(Management.GameManager.PrefabManager.ZaunEcke, Management.GameManager.GuiReference.FloorParent, true);
+                    returnObject = (GameObject)GameObject.Instantiate(Management.GameManager.PrefabManager.ZaunEcke, Management.GameManager.GuiReference.DecorationParent, true);
                     FaceDirection = Management.GameManager.Direction.Down;
                     break;
 

@@ -148,8 +148,8 @@ namespace Selnotor.Harvest.Game
             }
 
             gameObject.transform.localPosition = new Vector3(GridPositionX * GameManager.BattleManager.UnitsPerField, 0, GridPositionY * GameManager.BattleManager.UnitsPerField);
-            // Down keeps the prefab's own rotation.
-            switch (FaceDirection)
+            // Down keeps the prefab's own rotation; a path is turned by its neighbours alone.
+            switch (Identifier == "path" ? GameManager.Direction.Down : FaceDirection)
             {
                 case GameManager.Direction.Up:
                     gameObject.transform.Rotate(0, 180, 0);

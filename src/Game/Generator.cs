@@ -113,6 +113,7 @@ namespace Selnotor.Harvest.Game
         {
             showTimer = 0;
             mistakes = 0;
+            LastGenerator = null;
             CurrentPosition = 0f;
             remainingArea = 360;
             Generators = new List<GeneratorArea>();

@@ -1058,8 +1058,7 @@ namespace Selnotor.Harvest.Game
 
 		/// <summary>
 		/// Takes the object out of the world. The blocking it added is subtracted from every
-		/// footprint tile, so a gate that was open when deleted has already removed its blocking
-		/// and the counts end up lower than before it was placed.
+		/// footprint tile, unless it is an open gate, which has already given its blocking back.
 		/// </summary>
 		public void Delete()
 		{
@@ -1087,16 +1086,21 @@ namespace Selnotor.Harvest.Game
 				}
 				SubInteractables.Clear();
 			}
-			foreach (Vector2 vector in Blocked)
+			if (!Opened || InteractableType != InteractableTypes.door)
 			{
-				GameManager.BattleManager.Spielfeld[(int)vector.x, (int)vector.y].MovementBlocked -= BlocksMovement;
-				GameManager.BattleManager.Spielfeld[(int)vector.x, (int)vector.y].MovementBlockedEnemies -= BlocksMovementEnemies;
+				foreach (Vector2 vector in Blocked)
+				{
+					GameManager.BattleManager.Spielfeld[(int)vector.x, (int)vector.y].MovementBlocked -= BlocksMovement;
+					GameManager.BattleManager.Spielfeld[(int)vector.x, (int)vector.y].MovementBlockedEnemies -= BlocksMovementEnemies;
+				}
 			}
-			// Every footprint tile is cleared, even if a later object had taken over its
-			// Interactable reference.
+			// A footprint tile is cleared only while it still points at this object.
 			foreach (Vector2 position in Blocked)
 			{
-				GameManager.BattleManager.Spielfeld[(int)position.x, (int)position.y].Interactable = null;
+				if (GameManager.BattleManager.Spielfeld[(int)position.x, (int)position.y].Interactable == this)
+				{
+					GameManager.BattleManager.Spielfeld[(int)position.x, (int)position.y].Interactable = null;
+				}
 			}
 			// Removing from lists the object was never added to has no effect, so this is done for
 			// every type.

@@ -28,14 +28,14 @@ namespace Selnotor.Harvest.Game
         /// decoration, interactable, building, enemy, animal) or, for "delete", removes the topmost
         /// thing found there. x and y index Spielfeld directly, so they must lie inside the array.
         /// An unknown hand object string matches no case and changes nothing, though in player mode
-        /// the gold has already been charged.
+        /// the gold has already been charged; an action the switch refuses gets it back.
         /// </summary>
         public void SetMapTile(int x, int y, string handObject, int textureID, GameManager.Direction direction)
         {
-            // The player pays before the switch runs, so every later return still costs gold and
-            // counts as a placed item. Examples are placing floor on water, deleting the player
-            // house or deleting a protected interactable. While completelyLoaded is false the
-            // level is still loading through this method, so those placements cost nothing.
+            // The player pays before the switch runs; where the switch refuses (floor on water,
+            // deleting the player house or a protected interactable) RefundRefused gives it back.
+            // While completelyLoaded is false the level is still loading through this method, so
+            // those placements cost nothing.
             if (GameManager.LevelEditor.PlayerEditor && completelyLoaded)
             {
                 // With PlayerGold 40 and CurrentCost 50 the player is told they cannot afford it
@@ -47,8 +47,7 @@ namespace Selnotor.Harvest.Game
                     return;
                 }
 
-                // placedItems goes up by one per paid action, including actions the switch then
-                // refuses.
+                // placedItems goes up by one per paid action.
                 placedItems++;
                 GameManager.LevelEditor.PlayerGold -= GameManager.LevelEditor.CurrentCost;
                 // Refreshes the player editor UI so the new gold total shows right away.
@@ -71,6 +70,7 @@ namespace Selnotor.Harvest.Game
                         {
                             if (GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("water") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterBorder") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge2"))
                             {
+                                RefundRefused();
                                 return;
                             }
                         }
@@ -95,6 +95,7 @@ namespace Selnotor.Harvest.Game
                         {
                             if (GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("water") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterBorder") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge2"))
                             {
+                                RefundRefused();
                                 return;
                             }
                         }
@@ -118,6 +119,7 @@ namespace Selnotor.Harvest.Game
                         {
                             if (GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("water") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterBorder") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge2"))
                             {
+                                RefundRefused();
                                 return;
                             }
                         }
@@ -136,6 +138,7 @@ namespace Selnotor.Harvest.Game
                         {
                             if (GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("water") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterBorder") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge2"))
                             {
+                                RefundRefused();
                                 return;
                             }
                         }
@@ -509,10 +512,10 @@ namespace Selnotor.Harvest.Game
                 case "delete":
                     if (GameManager.BattleManager.Buildings.Any(b => b.GridPositionX == x && b.GridPositionY == y))
                     {
-                        // Players can never delete their house. Because gold is charged above, the
-                        // attempt still costs CurrentCost.
+                        // Players can never delete their house; the attempt costs nothing.
                         if ((PlayerEditor && completelyLoaded) && GameManager.BattleManager.Buildings.First(b => (b.GridPositionX == x && b.GridPositionY == y)).Identifier.Equals("playerHouse1"))
                         {
+                            RefundRefused();
                             return;
                         }
                         GameManager.BattleManager.Buildings.First(b => (b.GridPositionX == x && b.GridPositionY == y)).Delete();
@@ -544,11 +547,13 @@ namespace Selnotor.Harvest.Game
                             if (GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("water") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterBorder") ||
                                 GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge") || GameManager.BattleManager.Spielfeld[x, y].Floor.Identifier.Equals("waterEdge2"))
                             {
+                                RefundRefused();
                                 return;
                             }
                             if (GameManager.BattleManager.Spielfeld[x, y].Interactable.Identifier.Equals("laden") || GameManager.BattleManager.Spielfeld[x, y].Interactable.Identifier.Equals("lager") ||
                                 GameManager.BattleManager.Spielfeld[x, y].Interactable.Identifier.Equals("generator") || GameManager.BattleManager.Spielfeld[x, y].Interactable.Identifier.Equals("spawn"))
                             {
+                                RefundRefused();
                                 return;
                             }
                         }
@@ -561,6 +566,16 @@ namespace Selnotor.Harvest.Game
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// Gives back what the player paid for an action that SetMapTile then refused.
+        /// </summary>
+        void RefundRefused()
+        {
+            placedItems--;
+            PlayerGold += CurrentCost;
+            GameManager.GuiReference.PlayerEditorUI.Update();
         }
 
         /// <summary>

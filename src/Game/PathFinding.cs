@@ -57,10 +57,9 @@ namespace Selnotor.Harvest.Game
 
             bool found = false;
 
-            // Seed one single-tile path per free orthogonal neighbour of the start. The
-            // upper-bound test is "< size - 1", so the last column and the last row are never
-            // entered. The same bound is used in every step below.
-            if (!found && startPosX + 1 < GameManager.BattleManager.CurrentLevelSizeX - 1)
+            // Seed one single-tile path per free orthogonal neighbour of the start. Every step
+            // below keeps to the level's size, its last column and row included.
+            if (!found && startPosX + 1 < GameManager.BattleManager.CurrentLevelSizeX)
             {
                 if (GameManager.BattleManager.Spielfeld[startPosX + 1, startPosY].MovementBlockedEnemies == 0)
                 {
@@ -110,7 +109,7 @@ namespace Selnotor.Harvest.Game
             // Only the first free neighbour that is the target stops the seeding. Earlier
             // neighbours keep their own seed paths, but the loop below never runs because found is
             // already true.
-            if (!found && startPosY + 1 < GameManager.BattleManager.CurrentLevelSizeY - 1)
+            if (!found && startPosY + 1 < GameManager.BattleManager.CurrentLevelSizeY)
             {
                 if (GameManager.BattleManager.Spielfeld[startPosX, startPosY + 1].MovementBlockedEnemies == 0)
                 {
@@ -190,7 +189,7 @@ namespace Selnotor.Harvest.Game
                     int tempPosZ = Convert.ToInt32(currentPos[currentPosCounter - 1].y);
 
                     //rechts
-                    if (tempPosX + 1 < GameManager.BattleManager.CurrentLevelSizeX - 1)
+                    if (tempPosX + 1 < GameManager.BattleManager.CurrentLevelSizeX)
                     {
                         // A tile is taken only if it is free of enemy blocking and strictly
                         // improves its recorded step count. Example: the path holds 3 tiles and
@@ -301,7 +300,7 @@ namespace Selnotor.Harvest.Game
                     }
 
                     //oben
-                    if (!found && tempPosZ + 1 < GameManager.BattleManager.CurrentLevelSizeY - 1)
+                    if (!found && tempPosZ + 1 < GameManager.BattleManager.CurrentLevelSizeY)
                     {
                         if (GameManager.BattleManager.Spielfeld[tempPosX, tempPosZ + 1].MovementBlockedEnemies == 0 && GameManager.BattleManager.Spielfeld[tempPosX, tempPosZ + 1].Steps > currentPos.Count + 1)
                         {
@@ -454,7 +453,7 @@ namespace Selnotor.Harvest.Game
 
             // Seeds are limited to free neighbours that are also road tiles. A start surrounded by
             // non-road tiles yields no seeds, and the method returns false.
-            if (!found && startPosX + 1 < GameManager.BattleManager.CurrentLevelSizeX - 1)
+            if (!found && startPosX + 1 < GameManager.BattleManager.CurrentLevelSizeX)
             {
                 if (GameManager.BattleManager.Spielfeld[startPosX + 1, startPosY].MovementBlockedEnemies == 0 && GameManager.BattleManager.Spielfeld[startPosX + 1, startPosY].IsRoad)
                 {
@@ -495,7 +494,7 @@ namespace Selnotor.Harvest.Game
 
             }
 
-            if (!found && startPosY + 1 < GameManager.BattleManager.CurrentLevelSizeY - 1)
+            if (!found && startPosY + 1 < GameManager.BattleManager.CurrentLevelSizeY)
             {
                 if (GameManager.BattleManager.Spielfeld[startPosX, startPosY + 1].MovementBlockedEnemies == 0 && GameManager.BattleManager.Spielfeld[startPosX, startPosY + 1].IsRoad)
                 {
@@ -567,7 +566,7 @@ namespace Selnotor.Harvest.Game
                     int tempPosZ = Convert.ToInt32(currentPos[currentPosCounter - 1].y);
 
                     //rechts
-                    if (tempPosX + 1 < GameManager.BattleManager.CurrentLevelSizeX - 1)
+                    if (tempPosX + 1 < GameManager.BattleManager.CurrentLevelSizeX)
                     {
                         // The IsRoad check sits beside the blocking and step-count checks in all
                         // four directions. Dropping it from any one of them would let paths leave
@@ -665,7 +664,7 @@ namespace Selnotor.Harvest.Game
                     }
 
                     //oben
-                    if (!found && tempPosZ + 1 < GameManager.BattleManager.CurrentLevelSizeY - 1)
+                    if (!found && tempPosZ + 1 < GameManager.BattleManager.CurrentLevelSizeY)
                     {
                         if (GameManager.BattleManager.Spielfeld[tempPosX, tempPosZ + 1].MovementBlockedEnemies == 0 && GameManager.BattleManager.Spielfeld[tempPosX, tempPosZ + 1].IsRoad && GameManager.BattleManager.Spielfeld[tempPosX, tempPosZ + 1].Steps > currentPos.Count + 1)
                         {

@@ -497,7 +497,7 @@ namespace Selnotor.Harvest.Game
 
             Animator.SetBool("Schlafen", false);
             Animator.Play("Grounded");
-            Model.transform.localRotation = Quaternion.Euler(0f, Model.transform.localRotation.y, Model.transform.localRotation.z);
+            Model.transform.localRotation = Quaternion.Euler(0f, Model.transform.localEulerAngles.y, Model.transform.localEulerAngles.z);
             ZzZ.SetActive(false);
             CurrentStatus = PlayerStatus.normal;
             // This undoes the 18x speed-up from FallAsleep. Anything else that changes timeScale
@@ -558,7 +558,7 @@ namespace Selnotor.Harvest.Game
             Time.timeScale = 18f; 
             Animator.SetBool("Schlafen", true);
             // The model is tipped -90 degrees on X so it lies down. WakeUp resets X to zero.
-            this.Model.transform.localRotation = Quaternion.Euler(-90f, 180f, Model.transform.localRotation.z);
+            this.Model.transform.localRotation = Quaternion.Euler(-90f, 180f, Model.transform.localEulerAngles.z);
             GameManager.BattleManager.TurnLightsOn(false);
         }
 

@@ -245,9 +245,10 @@ namespace Selnotor.Harvest.Game
 			}
 			else
 			{
+				StreamReader sr = null;
 				try
 				{
-					StreamReader sr = new StreamReader(GamePath + "/Savegame.sav");
+					sr = new StreamReader(GamePath + "/Savegame.sav");
 
 					string savegameLine = sr.ReadLine();
 					string[] savegameValues;
@@ -657,9 +658,10 @@ namespace Selnotor.Harvest.Game
 				}
 				catch (Exception ex)
 				{
-					// Errors are only logged. Slots filled before the failure stay loaded, and the
-					// rest stay null.
+					// Errors are only logged, and the file is let go. Slots filled before the
+					// failure stay loaded, and the rest stay null.
 					Debug.Log("exception: " + ex);
+					sr?.Close();
 				}
 			}
 		}

@@ -68,7 +68,7 @@ namespace Selnotor.Harvest.Game
         }
 
         /// <summary>
-        /// Counted before any checks, so if a later step throws, ActiveVillagers stays one higher.
+        /// Counted first, and taken back when every relation NPC is already on the field.
         /// </summary>
         public void Spawn()
         {
@@ -82,9 +82,10 @@ namespace Selnotor.Harvest.Game
             availableJobs.Add(NPC.Jobs.Spazieren);
             availableJobs.Add(NPC.Jobs.Spazieren);
             Vector3 SpawnPosition = SpawnPositions[Random.Range(0, SpawnPositions.Count)];
-            // Only relation NPCs not already on the field are chosen; if all are present the list
-            // is empty and Random.Range(0,0) returns 0, so indexing throws.
+            // Only relation NPCs not already on the field are chosen; if all are present nobody
+            // spawns.
             List<NPC> availableNPCs = GameManager.BattleManager.NPCRelationList.Where(n => !GameManager.BattleManager.NPCs.Contains(n)).ToList();
+            if (availableNPCs.Count == 0) { ActiveVillagers--; return; }
             NPC newNPC = availableNPCs[Random.Range(0, availableNPCs.Count)];
             newNPC.SetPosition(System.Convert.ToInt32(SpawnPosition.x), System.Convert.ToInt32(SpawnPosition.y));
             // A random start delay of 0.5 to 1.5 so villagers spawned together do not all act at

@@ -145,9 +145,8 @@ namespace Selnotor.Harvest.General
 			if (GameManager.GoogleDocRetriever.CurrentLanguage != _newLanguage || force)
 			{
 				GameManager.GoogleDocRetriever.CurrentLanguage = _newLanguage;
-				// Raising the event with no subscribers throws, so at least one listener must be
-				// attached before a language change.
-				this.OnLanguageChanged();
+				// With no listener attached there is nothing to tell.
+				this.OnLanguageChanged?.Invoke();
 			}
 		}
 
@@ -215,7 +214,7 @@ namespace Selnotor.Harvest.General
 						GameManager.FlowManager.Names_Male.Add(array2[0]);
 					}
 
-					if (!array2[1].Equals("EMPTY"))
+					if (!array2[1].TrimEnd('\r').Equals("EMPTY"))
 					{
 						GameManager.FlowManager.Names_Male_Russian.Add(array2[1]);
 					}
@@ -264,7 +263,7 @@ namespace Selnotor.Harvest.General
 						GameManager.FlowManager.Names_Female.Add(array2[0]);
 					}
 
-					if (!array2[1].Equals("EMPTY"))
+					if (!array2[1].TrimEnd('\r').Equals("EMPTY"))
 					{
 						GameManager.FlowManager.Names_Female_Russian.Add(array2[1]);
 					}
@@ -297,7 +296,7 @@ namespace Selnotor.Harvest.General
 				{
 					string[] array2 = array[j].Split('_');
 
-					if (array2.Length < 3 || array2[0].Count() == 0)
+					if (array2.Length < 5 || array2[0].Count() == 0)
 					{
 						continue;
 					}
@@ -339,7 +338,7 @@ namespace Selnotor.Harvest.General
 				{
 					string[] array2 = array[j].Split('_');
 
-					if (array2.Length < 3 || array2[0].Count() == 0)
+					if (array2.Length < 7 || array2[0].Count() == 0)
 					{
 						continue;
 					}
@@ -380,7 +379,7 @@ namespace Selnotor.Harvest.General
 				{
 					string[] array2 = array[j].Split('_');
 
-					if (array2.Length < 3 || array2[0].Count() == 0)
+					if (array2.Length < 5 || array2[0].Count() == 0)
 					{
 						continue;
 					}
@@ -420,7 +419,7 @@ namespace Selnotor.Harvest.General
 				{
 					string[] array2 = array[j].Split('_');
 
-					if (array2.Length < 3 || array2[0].Count() == 0)
+					if (array2.Length < 5 || array2[0].Count() == 0)
 					{
 						continue;
 					}

@@ -16,7 +16,7 @@ namespace Harvest.Tests
 		/// Runs the test on a temp copy of the Assets folder beside the binaries: SaveEditorLevel writes the
 		/// template to Application.dataPath (EngineLoop.AssetsPath), which must not be the shipped copy.
 		/// </summary>
-		static void WithAssetsCopy(Action<string> test)
+		internal static void WithAssetsCopy(Action<string> test)
 		{
 			string original = EngineLoop.AssetsPath;
 			string copy = Path.Combine(Path.GetTempPath(), "harvest-assets-" + Guid.NewGuid().ToString("N"));
@@ -81,11 +81,20 @@ namespace Harvest.Tests
 				Floor road = GameManager.BattleManager.Spielfeld[25, 33].Floor;
 				Assert.Equal("path", road.Identifier);
 				Assert.Equal(GameManager.Direction.Left, road.FaceDirection);
+				// Its piece is turned by its neighbour, the road on (26,33), alone.
+				Assert.Equal(90, Math.Round(road.gameObject.transform.eulerAngles.y));
 				Assert.Contains("text GoldLabel: 95", run.Host.Screen());
+
+				// Fences on (21,31) and (20,32), then (20,31) between them: a corner, 3 x 4 gold.
+				run.Do("click 22", "tile zaun", "over 42 62", "frames 1", "mouse 0", "over 40 64", "frames 1", "mouse 0", "over 40 62", "frames 1", "mouse 0");
+				Decoration corner = GameManager.BattleManager.Spielfeld[20, 31].Decoration;
+				Assert.Equal("zaunecke", corner.Identifier);
+				Assert.Same(GameManager.GuiReference.DecorationParent, corner.gameObject.transform.parent);
+				Assert.Contains("text GoldLabel: 83", run.Host.Screen());
 
 				run.Do("click 23");
 				Assert.Contains(Cat("1670"), run.Host.Screen());
-				Assert.Equal((95 + 3972).ToString(), run.File("Savegame.sav").Split('\n')[1].Split(',')[6]);
+				Assert.Equal((83 + 3972).ToString(), run.File("Savegame.sav").Split('\n')[1].Split(',')[6]);
 				Assert.Contains(MapFile(run).Split('\n'), l => l.StartsWith("P,25,33,path,") && l.Trim().EndsWith(",Left"));
 
 				run.Do("click 20");
@@ -94,7 +103,7 @@ namespace Harvest.Tests
 				Assert.Contains("window BattleUI", run.Host.Screen());
 				Assert.Equal(GameManager.GameScene.Singleplayer, GameManager.CurrentGameScene);
 				Assert.Equal("path", GameManager.BattleManager.Spielfeld[25, 33].Floor.Identifier);
-				Assert.Equal(95, Save.PlayerGold);
+				Assert.Equal(83, Save.PlayerGold);
 			}
 		}
 
@@ -111,6 +120,11 @@ namespace Harvest.Tests
 				Assert.Contains(Cat("1370"), run.Host.Screen());
 				Assert.Contains("text GoldLabel: 100", run.Host.Screen());
 				Assert.DoesNotContain(GameManager.BattleManager.Buildings, b => b.GridPositionX == 25 && b.GridPositionY == 33);
+
+				// Grass may not cover the water on (12,30): nothing changes and nothing is paid.
+				run.Do("click 22", "tile basicFloor", "over 24 60", "frames 1", "mouse 0");
+				Assert.Equal("water", GameManager.BattleManager.Spielfeld[12, 30].Floor.Identifier);
+				Assert.Contains("text GoldLabel: 100", run.Host.Screen());
 
 				// Grass on (26,39) cuts the only road from the house door (18,42) to the village exit.
 				run.Do("click 22", "tile basicFloor", "over 52 78", "frames 1", "mouse 0", "click 23");
@@ -138,6 +152,12 @@ namespace Harvest.Tests
 					Assert.Contains("window EditorUI", run.Host.Screen());
 					Assert.Equal(GameManager.GameScene.Editor, GameManager.CurrentGameScene);
 					Assert.Contains(run.Host.Screen(), l => l.StartsWith("tiles ") && l.EndsWith(" wolf bear"));
+
+					// A pick on the list, with the pointer still on it: the next press is the list's, not the floor's below.
+					run.Do("over 6 8", "frames 1");
+					Floor floor = GameManager.BattleManager.Spielfeld[3, 4].Floor;
+					run.Do("call SelectListTile.OnPointerEnter", "call SelectListTile.OnPointerClick", "mouse 0", "call SelectListTile.OnPointerExit");
+					Assert.Same(floor, GameManager.BattleManager.Spielfeld[3, 4].Floor);
 
 					// A lantern, turned once, on tile (3,4): world point (6,8) with two units per tile.
 					run.Do("tile laterne", "over 6 8", "frames 1", "mouse 1", "mouse 0");

@@ -152,5 +152,29 @@ namespace Harvest.Tests
 				Assert.Contains("window MainMenu", run.Host.Screen());
 			}
 		}
+
+		[Fact]
+		public void AShortLineInATextTableIsSkippedAndTheRestStillLoad()
+		{
+			using (GameRun run = new GameRun().Start())
+			{
+				GoogleDocRetriever texts = GameManager.GoogleDocRetriever;
+				System.Action load = () => { texts.SetupGeneralTexts(); texts.SetupNewspapers(); texts.SetupDialogueMaleTexts(); texts.SetupDialogueFemaleTexts(); };
+				System.Func<int[]> counts = () => new[] { GoogleDocRetriever.GeneralTexts.Count, GoogleDocRetriever.Newspapers.Count, GoogleDocRetriever.DialoguesMale.Count, GoogleDocRetriever.DialoguesFemale.Count };
+				int[] full = counts();
+				EditorTests.WithAssetsCopy(assets =>
+				{
+					foreach (string table in new[] { "general", "newspapers", "dialoguesMale", "dialoguesFemale" })
+					{
+						string file = Path.Combine(assets, "Resources", "Loka", table + ".txt");
+						File.WriteAllText(file, "short_a_b_c\n" + File.ReadAllText(file));
+					}
+					load();
+					Assert.Equal(full, counts());
+					Assert.False(GoogleDocRetriever.GeneralTexts.ContainsKey("short"));
+				});
+				load();
+			}
+		}
 	}
 }

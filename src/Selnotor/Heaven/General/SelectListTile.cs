@@ -20,8 +20,8 @@ namespace Selnotor.Heaven.General
         /// <param name="eventData"></param>
         public void OnPointerClick(PointerEventData eventData)
         {
-            // Cleared before the hand object is set, because the tile may be hidden or rebuilt by
-            // the click and then never receive its exit event, which would leave map clicks
+            // Cleared before the hand object is set, because the player editor's tile is hidden by
+            // the click and then never receives its exit event, which would leave map clicks
             // blocked.
             GameManager.FlowManager.MouseOverButton = false;
 
@@ -37,6 +37,8 @@ namespace Selnotor.Heaven.General
             else
             {
                 GameManager.GuiReference.EditorUI.SetHandObject(Identifier);
+                // The list stays under the pointer, so the next press is the list's too.
+                GameManager.FlowManager.MouseOverButton = true;
             }
         }
 
